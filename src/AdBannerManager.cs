@@ -1,5 +1,5 @@
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 public class AdBannerManager : MonoBehaviour
 {

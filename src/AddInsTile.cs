@@ -185,7 +185,7 @@ public class AddInsTile : MonoBehaviour
 	{
 		get
 		{
-			return( m_Category == AddInsWindow.AddInCategory.ManagedPurchases &&
+			return( m_Category == AddInsWindow.AddInCategory.Managed &&
 			       SharedCode.AddIns.GetPurchasedAddins( m_AddInType ) > 0 );
 		}
 	}

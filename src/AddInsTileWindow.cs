@@ -406,7 +406,7 @@ public class AddInsTileWindow : MonoBehaviour
 
 	public static void PurchaseComplete( AddInsWindow.AddInType type, int quantity, string productId, string transactionId )
 	{
-		if( AddInsWindow.GetCategoryForType( type ) == AddInsWindow.AddInCategory.ManagedPurchases )
+		if( AddInsWindow.GetCategoryForType( type ) == AddInsWindow.AddInCategory.Managed )
 		{
 			// so now hide the add-in dialog
 			// Close the dialog

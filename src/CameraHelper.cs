@@ -1,5 +1,5 @@
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 /// <summary>
 /// Screen bounds are kept in statics, so the last camera to initialise defines them for the whole
 /// game.

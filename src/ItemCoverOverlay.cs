@@ -31,10 +31,10 @@ public class ItemCoverOverlay : MonoBehaviour {
 				// Buying only counts when dropped on the window at index 1; selling on index 0;
 				// removing from the loadout on index 2.
 				if(StoreWindow.mStoreWindows[1].IsMouseInBounds()) {
-					// Missiles keep a fixed cap of 25 per purchase; every other type takes its cap
+					// Single-use items keep a fixed cap of 25 per purchase; every other type takes its cap
 					// from the projectile's own maximum.
 					int max = 25;
-					if(StoreWindowItem.GetSubCategoryForType(sender.m_WeaponType) != WeaponSubMenu.Missiles) {
+					if(StoreWindowItem.GetSubCategoryForType(sender.m_WeaponType) != StoreWindow.StoreItemSubCategory.Single_Use) {
 						max = UniversalProjectile.GetMaxQuantity(sender.m_WeaponType);
 					}
 					

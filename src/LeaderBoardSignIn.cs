@@ -92,7 +92,7 @@ public class LeaderBoardSignIn : MonoBehaviour {
 			
 			if (OnSignInComplete != null)
 				OnSignInComplete(this,true);
-		} else if (resultA.Length > 0) {
+		} else if (resultA[0] != string.Empty) {
 			m_ErrorMessage.Show (resultA[0]);
 		} else {
 			m_ErrorMessage.Show ("An unknown error occurred when attempting to sign in.\nPlease contact support.");

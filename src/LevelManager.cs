@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using SharedCode;
+using static SharedCode;
 
 using SpaceCommando.Framework;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 /// <summary>
 /// Mission-map box that shows the selected mission's title, type icon, unlock requirement and three
@@ -182,13 +182,13 @@ public class MissionMapDetailsBox : MonoBehaviour {
 	public void Expand() {
 		// Ignored while a screen fade runs, so details are not set up in the middle of a
 		// transition.
-		if(ScreenFade.mSelf.CurrentState == ScreenFade.FadeState.NONE) {
+		if(ScreenFade.mSelf.CurrentState == ScreenFade.FadeState.None) {
 			SetDetails(false);
 		}
 	}
 	
 	public void ForceOpen() {
-		if(ScreenFade.mSelf.CurrentState == ScreenFade.FadeState.NONE) {
+		if(ScreenFade.mSelf.CurrentState == ScreenFade.FadeState.None) {
 			SetDetails(true);
 		}
 	}

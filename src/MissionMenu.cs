@@ -171,7 +171,7 @@ public class MissionMenu : MonoBehaviour
 			switch (InventoryHUD_BG.mSelf.m_MenuSource) {
 			// From the mission map, Exit is disabled too and the center box is hidden, so no star
 			// rows are shown.
-			case InventoryHUD_BG.MenuSource.Mission_Map:
+			case InventoryHUD_BG.MenuSource.MissionMap:
 				m_Exit.SetMaterial (true);
 				m_Exit_Text.GetComponent<Renderer> ().material.color = Color.gray;
 				m_Exit.enabled = false;

@@ -92,7 +92,7 @@ public partial class MissionSpawnManager : MonoBehaviour {
 		}
 	}
 	
-	public enum TriggerType {Sequential, Simultaneous, ShipGroup, Pause};
+	public enum TriggerType {Sequential, Simultaneous, ShipGroup, Pause, Time};
 	public enum SpawnSide {RightSide, RandomSide};
 	/// <summary>
 	/// Length marks a trigger that is not a ship group; names map to

@@ -1,4 +1,4 @@
-using SharedCode;
+using static SharedCode;
 using System;
 using UnityEngine;
 

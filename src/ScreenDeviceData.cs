@@ -1,6 +1,6 @@
 using System.Xml;
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 /// <summary>
 /// Lets a signed-in member register this device, list registered devices and restore one device's
@@ -107,7 +107,7 @@ public class ScreenDeviceData : MonoBehaviour
         {
             // Malformed stored XML makes LoadXml throw; there is no catch here.
             doc.LoadXml(docData);
-            SharedCode.SharedCode.SetAttributeValue(doc.DocumentElement, attribName, value, SharedCode.SharedCode.SetAttributeCondition.None_AllowBlank);
+            SharedCode.SetAttributeValue(doc.DocumentElement, attribName, value, SharedCode.SetAttributeCondition.None_AllowBlank);
             PlayerPrefs.SetString(PrefsKey, doc.OuterXml);
         }
     }
@@ -122,7 +122,7 @@ public class ScreenDeviceData : MonoBehaviour
             doc.LoadXml(docData);
             // defaultValue is returned only when the stored string is empty, not when the
             // attribute is missing; the result then depends on GetAttributeValue.
-            return SharedCode.SharedCode.GetAttributeValue(doc.DocumentElement, attribName);
+            return SharedCode.GetAttributeValue(doc.DocumentElement, attribName);
         }
 
         return defaultValue;
@@ -134,7 +134,7 @@ public class ScreenDeviceData : MonoBehaviour
     {
         get
         {
-            return SharedCode.SharedCode.ParseInt(GetRootAttribute("DeviceUserID", "0"));
+            return SharedCode.ParseInt(GetRootAttribute("DeviceUserID", "0"));
         }
     }
 
@@ -166,7 +166,7 @@ public class ScreenDeviceData : MonoBehaviour
 
         m_ErrorMessage.SetActive(false);
 
-        m_UserAccountID = SharedCode.SharedCode.ParseInt(GetRootAttribute("DeviceUserID", "0"));
+        m_UserAccountID = SharedCode.ParseInt(GetRootAttribute("DeviceUserID", "0"));
         m_UserName = GetRootAttribute("DeviceUserName", string.Empty);
 
         // Runs alongside the sign-in restore below; its result only changes the register button

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 /// <summary>
 /// Attaches to a projectile and configures its warhead look, damage, homing, growth and trail from

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 /// <summary>
 /// Releases the target's texture on Awake so texture unloading can be observed.

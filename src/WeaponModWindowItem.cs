@@ -188,7 +188,7 @@ public class WeaponModWindowItem : MonoBehaviour
 					case WeaponButton.WeaponType.Warhead_Cannon_WaveBlade:
 					case WeaponButton.WeaponType.Warhead_Cannon_Laser:
 					case WeaponButton.WeaponType.Warhead_Cannon_Photon:
-							return WeaponModWindow.ModCategory.Warhead;
+							return WeaponModWindow.ModCategory.Cannon;
 					case WeaponButton.WeaponType.Enhancer_Cannon_Scale:
 					case WeaponButton.WeaponType.Enhancer_Cannon_Speed:
 					case WeaponButton.WeaponType.Enhancer_Cannon_Homing:
