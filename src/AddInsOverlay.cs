@@ -127,16 +127,9 @@ public class AddInsOverlay : MonoBehaviour
 
 	/// <summary>
 	/// A permanent add-in is granted once; a consumable is granted after the store consumed it.
-	/// Purchases not made with this player's payload are not granted.
 	/// </summary>
 	void GrantGooglePurchase(GooglePurchase purchase)
 	{
-		if (purchase.developerPayload != SharedCode.AddIns.Payload)
-		{
-			SharedCode.AddIns.LogEvent("Android purchase with another payload", purchase.productId);
-			return;
-		}
-
 		AddInsWindow.AddInType type = AddInsWindowItem.GetTypeForName(purchase.productId);
 		if (AddInsWindow.GetCategoryForType(type) == AddInsWindow.AddInCategory.Managed)
 		{

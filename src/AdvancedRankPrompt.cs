@@ -29,17 +29,9 @@ public class AdvancedRankPrompt : MonoBehaviour
 	{
 		Hide();
 
-		// The shop sets the pause flag itself and, on closing, resumes play as it does when opened
+		// The offer comes at a level-up in play; the shop resumes play on closing, as when opened
 		// from the HUD.
-		if (LevelManager.mSelf.m_GameState == LevelManager.GameState.Playing)
-		{
-			InventoryHUD_BG.mSelf.Show(InventoryHUD_BG.MenuSource.Gameplay);
-		}
-		else
-		{
-			InventoryHUD_BG.mSelf.Show(InventoryHUD_BG.MenuSource.Pregame);
-			MissionControlBG.mSelf.Hide();
-		}
+		InventoryHUD_BG.mSelf.Show(InventoryHUD_BG.MenuSource.Gameplay);
 		InventoryHUD_BG.mSelf.ToggleMenuForCaption("ADD-INS");
 	}
 

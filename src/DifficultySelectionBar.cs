@@ -91,7 +91,6 @@ public class DifficultySelectionBar : MonoBehaviour
     {
         if (cancelled)
         {
-            // The prompt is still showing while it reports, and Back ignores presses while it is.
             sender.Hide();
             m_Button_Back_OnMouseUp(null, 0);
         }

@@ -15,7 +15,7 @@ public class InputPromoCodeDialog : MonoBehaviour
     private GameObject m_ParentScreen;
     public string m_CameraTag;
 
-    void OnDestory()
+    void OnDestroy()
     {
         mSelf = null;
     }

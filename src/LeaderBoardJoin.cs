@@ -21,11 +21,7 @@ public class LeaderBoardJoin : MonoBehaviour {
 	
 	public ErrorMessageDialog m_ErrorMessage;
 	
-	/// <summary>
-	/// Unity only calls a method spelled OnDestroy, so this one never runs and mSelf keeps pointing
-	/// here.
-	/// </summary>
-	void OnDestory()
+	void OnDestroy()
 	{
 		mSelf = null;
 	}

@@ -26,10 +26,7 @@ public class LeaderBoardSignIn : MonoBehaviour {
 	public delegate void OnSignInComplete_EventHandler(LeaderBoardSignIn sender, bool complete);
 	public event OnSignInComplete_EventHandler OnSignInComplete;
 
-	/// <summary>
-	/// Misspelt like the join screen, so Unity never calls it and mSelf is not cleared on destroy.
-	/// </summary>
-	void OnDestory()
+	void OnDestroy()
 	{
 		mSelf = null;
 	}

@@ -553,7 +553,7 @@ public class LevelManager : MonoBehaviour
 			// The shield's start time is back-dated so that only the saved remaining time is left.
 			// Example: time 100, timeout 10, remaining 4 gives a start of 100 - (10 - 4) = 94.
 			PlayerShip.mSelf.EnableShield(mSceneInfo.m_Time - 
-				(PlayerShip.mSelf.m_ShieldTimeout - checkpointToLoad.m_ShieldTimeRemaining),
+				(PlayerShip.mSelf.ShieldTotalTimeout - checkpointToLoad.m_ShieldTimeRemaining),
 				checkpointToLoad.m_ActiveShieldType);
 		}
 	}
@@ -599,7 +599,7 @@ public class LevelManager : MonoBehaviour
 			{
 				// Same back-dating as in LoadCheckpoint: start = now - (timeout - remaining).
 				PlayerShip.mSelf.EnableShield(mSceneInfo.m_Time - 
-					(PlayerShip.mSelf.m_ShieldTimeout - checkpointToLoad.m_ShieldTimeRemaining),
+					(PlayerShip.mSelf.ShieldTotalTimeout - checkpointToLoad.m_ShieldTimeRemaining),
 					checkpointToLoad.m_ActiveShieldType);
 			}
 			

@@ -2,9 +2,9 @@ using UnityEngine;
 using static SharedCode;
 
 /// <summary>
-/// Mission map screen. The anchors hang under m_MapRoot; the map is dragged or auto-centred so
-/// that one anchor sits at the world origin, which selects it (see MissionAnchor.Update). The
-/// start button loads the selected mission's scene, named after its Missions value.
+/// Mission map screen. The anchors hang under m_MapRoot; the map is auto-centred so that the
+/// chosen anchor sits at the world origin, which selects it (see MissionAnchor.Update). The start
+/// button loads the selected mission's scene, named after its Missions value.
 /// </summary>
 public class MissionMap : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class MissionMap : MonoBehaviour
 	public static Missions mSelectedMission;
 
 	/// <summary>
-	/// Unlocks every mission; only ever on inside the editor.
+	/// Unlocks every mission; never on outside the editor.
 	/// </summary>
 	public static bool mDebugMode;
 
@@ -39,8 +39,6 @@ public class MissionMap : MonoBehaviour
 	/// mission.
 	/// </summary>
 	public static bool mMissionCompletedLastGame;
-
-	public bool m_DebugMode;
 
 	public Transform m_MapRoot;
 	public Clickable3DObject m_ButtonStart;
@@ -52,24 +50,16 @@ public class MissionMap : MonoBehaviour
 	// how fast the map eases to a centred anchor
 	public float m_AutoCenterSpeed = 5f;
 
-	// pixels the pointer moves before a press becomes a drag
-	public float m_DragThreshold = 10f;
-
 	[HideInInspector]
 	public int m_CurrentStarCount;
 
-	// map input (dragging) is ignored until this time
+	// set by the inventory as it closes over the map
 	[HideInInspector]
 	public float m_IgnoreInputUntil;
 
 	bool m_Initialized;
 	bool m_AutoCentering;
 	Vector3 m_AutoCenterTarget;
-
-	bool m_Pressed;
-	bool m_Dragging;
-	Vector3 m_PressPosition;
-	Vector3 m_LastDragPoint;
 
 	public bool AutoCentering
 	{
@@ -87,7 +77,6 @@ public class MissionMap : MonoBehaviour
 	void Awake()
 	{
 		mSelf = this;
-		mDebugMode = Application.isEditor && m_DebugMode;
 
 		LevelManager.LoadPlayerInfo();
 
@@ -125,12 +114,10 @@ public class MissionMap : MonoBehaviour
 			MissionAnchor.mMissionAnchors[i].CreateLinePoints();
 		}
 
-		// After a won mission the next one is offered; a selection the slot cannot see yet falls
-		// back to the furthest mission it can play.
+		// The map opens on the last mission played, or after a won mission on the next one.
+		mSelectedMission = (Missions)LevelManager.mPlayerInfo.m_LastMissionPlayed;
 		if (mMissionCompletedLastGame && mSelectedMission < Missions.Mission48)
 			mSelectedMission++;
-		if (!MissionAnchor.mMissionAnchors[(int)mSelectedMission].Visible)
-			mSelectedMission = (Missions)Mathf.Clamp(LevelManager.mPlayerInfo.m_HighestMissionCompleted + 1, 0, (int)Missions.Mission48);
 
 		if (mMissionCompletedLastGame)
 			Invoke("ShowPrompts", 2f);
@@ -183,8 +170,6 @@ public class MissionMap : MonoBehaviour
 		if (!m_Initialized)
 			return;
 
-		UpdateDrag();
-
 		if (m_AutoCentering)
 		{
 			m_MapRoot.position = Vector3.Lerp(m_MapRoot.position, m_AutoCenterTarget, Mathf.Clamp01(m_AutoCenterSpeed * Time.deltaTime));
@@ -197,80 +182,10 @@ public class MissionMap : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Dragging moves the map with the pointer; on release the map centres on the nearest
-	/// visible anchor.
-	/// </summary>
-	void UpdateDrag()
-	{
-		if (Input.GetMouseButtonDown(0) && Time.time >= m_IgnoreInputUntil)
-		{
-			m_Pressed = true;
-			m_Dragging = false;
-			m_PressPosition = Input.mousePosition;
-			m_LastDragPoint = GetMapPoint(Input.mousePosition);
-		}
-		else if (m_Pressed && Input.GetMouseButton(0))
-		{
-			if (!m_Dragging && (Input.mousePosition - m_PressPosition).magnitude > m_DragThreshold)
-			{
-				m_Dragging = true;
-				m_AutoCentering = false;
-			}
-
-			if (m_Dragging)
-			{
-				Vector3 point = GetMapPoint(Input.mousePosition);
-				m_MapRoot.position += point - m_LastDragPoint;
-				m_LastDragPoint = point;
-			}
-		}
-		else if (m_Pressed)
-		{
-			m_Pressed = false;
-			if (m_Dragging)
-			{
-				m_Dragging = false;
-				StartAutoCenterForMission(GetNearestVisibleMission());
-			}
-		}
-	}
-
-	// the point under the screen position on the map's plane
-	Vector3 GetMapPoint(Vector3 screenPosition)
-	{
-		Ray ray = Camera.main.ScreenPointToRay(screenPosition);
-		float distance = (m_MapRoot.position.z - ray.origin.z) / ray.direction.z;
-		return ray.origin + ray.direction * distance;
-	}
-
-	Missions GetNearestVisibleMission()
-	{
-		Missions nearest = mSelectedMission;
-		float nearestDistance = float.MaxValue;
-		for (int i = 0; i < MissionAnchor.mMissionAnchors.Length; i++)
-		{
-			if (!MissionAnchor.mMissionAnchors[i].Visible)
-				continue;
-
-			Vector3 position = MissionAnchor.mMissionAnchors[i].transform.position;
-			position.z = 0;
-			if (position.magnitude < nearestDistance)
-			{
-				nearestDistance = position.magnitude;
-				nearest = (Missions)i;
-			}
-		}
-		return nearest;
-	}
-
-	/// <summary>
 	/// Starts the selected mission, unless it still needs stars or the add-in it belongs to.
 	/// </summary>
 	void m_ButtonStart_OnMouseUp(object sender, int fingerID)
 	{
-		if (m_AutoCentering)
-			return;
-
 		MissionAnchor anchor = MissionAnchor.mMissionAnchors[(int)mSelectedMission];
 		if (anchor.Locked)
 		{
@@ -283,8 +198,6 @@ public class MissionMap : MonoBehaviour
 			MissionMapMessage.mSelf.Show("Purchase the \"Deep Space\" Add-In to unlock this mission.");
 			return;
 		}
-
-		m_ButtonStart.enabled = false;
 
 		if (mSelectedMission == Missions.TheEnd)
 		{

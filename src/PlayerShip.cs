@@ -335,6 +335,7 @@ public class PlayerShip : MonoBehaviour
 	{
 		m_IsAlive = true;
 		m_RespawnTime = 0;
+		m_IgnoreInputUntil = 0;
 		m_Pressed = false;
 		m_Regenerated = 0;
 		LoadArmorAndHealth();

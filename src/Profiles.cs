@@ -165,17 +165,12 @@ public class Profiles : MonoBehaviour
 	{
 		XmlDocument doc = LoadDocument();
 		XmlNode profile = GetProfileNode(doc, name);
-		if (profile == null)
-			return;
 
 		foreach (XmlNode slot in profile.SelectNodes("SaveSlot"))
 			PlayerPrefs.DeleteKey(SaveSlots.GetSaveKey(name, SharedCode.GetAttributeValue(slot, "id")));
 
 		doc.DocumentElement.RemoveChild(profile);
 		SaveDocument(doc);
-
-		if (mCurrentProfile == name)
-			mCurrentProfile = string.Empty;
 	}
 
 	/// <summary>

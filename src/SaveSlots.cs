@@ -235,8 +235,5 @@ public class SaveSlots : MonoBehaviour
 		Profiles.SaveDocument(doc);
 
 		PlayerPrefs.DeleteKey(GetSaveKey(Profiles.mCurrentProfile, id));
-
-		if (mCurrentSaveSlotID == id)
-			mCurrentSaveSlotID = string.Empty;
 	}
 }

@@ -360,8 +360,9 @@ public class SpriteBase : MonoBehaviour
 		
 		if(m_LayerName == "Enemy" && PickupManager.mSelf != null)
 		{
-			// The pickup manager's cooldowns and unlocks decide whether the rolled type drops.
-			PickupManager.SpawnPickup((Pickup.PickupType)Random.Range(0, (int)Pickup.PickupType.Length), m_Transform.position, m_SphereColliderRadus);
+			// The pickup manager's cooldowns and unlocks decide whether the rolled type drops. The
+			// gold shield (last) is no random drop: only the last boss leaves it.
+			PickupManager.SpawnPickup((Pickup.PickupType)Random.Range(0, (int)Pickup.PickupType.GoldShield), m_Transform.position, m_SphereColliderRadus);
 		}
 	}
 	

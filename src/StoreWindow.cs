@@ -60,7 +60,6 @@ public class StoreWindow : MonoBehaviour
 
 	Bounds m_Bounds;
 	Vector3 m_ScrollPosition;
-	float itemSpacing = 1f;
 
 	List<Transaction> m_PendingTransactions = new List<Transaction>();
 
@@ -129,7 +128,7 @@ public class StoreWindow : MonoBehaviour
 	/// Sets every row's type, price and count: the shop has every item in unlimited stock, the
 	/// inventory what the player owns, the equip list what the player owns that a slot takes.
 	/// </summary>
-	public void UpdateCounts()
+	void UpdateCounts()
 	{
 		for (int i = 0; i < m_Items.Length; i++)
 		{
@@ -188,7 +187,7 @@ public class StoreWindow : MonoBehaviour
 
 	float GetTotalVisibleItemsHeight()
 	{
-		float amount = GetTotalVisibleItemsCount() * m_ItemPrefab.m_BackgroundMesh.bounds.size.y * itemSpacing - m_Bounds.size.y * 0.96f;
+		float amount = GetTotalVisibleItemsCount() * m_ItemPrefab.m_BackgroundMesh.bounds.size.y - m_Bounds.size.y * 0.96f;
 		return amount < 0 ? 0 : amount;
 	}
 
@@ -210,7 +209,7 @@ public class StoreWindow : MonoBehaviour
 			if (show)
 			{
 				m_Items[i].m_Transform.position = position;
-				position.y -= m_Items[i].m_BackgroundMesh.bounds.size.y * itemSpacing;
+				position.y -= m_Items[i].m_BackgroundMesh.bounds.size.y;
 
 				show = m_Items[i].m_BackgroundMesh.bounds.min.y >= cover.min.y && m_Items[i].m_BackgroundMesh.bounds.max.y <= cover.max.y;
 			}

@@ -57,7 +57,7 @@ public class StoreWindowItem : MonoBehaviour
 	/// <summary>
 	/// The shop's price for one item. Binders double in price with each extra enhancer they hold.
 	/// </summary>
-	public static int GetPriceForType(WeaponButton.WeaponType type)
+	static int GetPriceForType(WeaponButton.WeaponType type)
 	{
 		switch (type)
 		{
@@ -89,7 +89,7 @@ public class StoreWindowItem : MonoBehaviour
 	/// <summary>
 	/// What the shop pays for one item: half the price, plus 5% of it for each barter point.
 	/// </summary>
-	public static int GetSellPriceForType(WeaponButton.WeaponType type)
+	static int GetSellPriceForType(WeaponButton.WeaponType type)
 	{
 		return GetPriceForType(type) * (50 + 5 * LevelManager.mPlayerInfo.m_AdditionalBarter) / 100;
 	}

@@ -57,11 +57,13 @@ public class WeaponMount : MonoBehaviour
 	
 	/// <summary>
 	/// Sets every pooled projectile up for the current weapon set; the ship's damage boost is added
-	/// on top. The mount has warheads when the mods give any.
+	/// on top. The mount has warheads when the mods give any. Called as a mission (re)starts, so the
+	/// mount is ready to fire on the scene clock it starts from.
 	/// </summary>
 	public void ApplyModsToProjectiles()
 	{
 		m_ProjectilesPerVolley = 0;
+		m_LastFired = -m_FireDelay;
 		
 		for(int i = 0; i < m_ProjectileManager.m_Projectiles.Length; i++)
 		{

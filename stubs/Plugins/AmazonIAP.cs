@@ -4,15 +4,6 @@ using System.Collections.Generic;
 
 public static class AmazonIAP
 {
-	static bool mPayNextPurchase;
-	static int mReceiptCount;
-
-	/// <summary>Test-only: the next initiatePurchaseRequest is paid and succeeds. Nothing in the game calls this.</summary>
-	public static void PayNextPurchase()
-	{
-		mPayNextPurchase = true;
-	}
-
 	/// <summary>Every asked sku comes back unavailable.</summary>
 	public static void initiateItemDataRequest(string[] skus)
 	{
@@ -22,15 +13,7 @@ public static class AmazonIAP
 
 	public static void initiatePurchaseRequest(string sku)
 	{
-		bool paid = mPayNextPurchase;
-		mPayNextPurchase = false;
-		if (!paid)
-		{
-			PluginRelay.Post(() => AmazonIAPManager.RaisePurchaseFailed("FAILED"));
-			return;
-		}
-		AmazonReceipt receipt = new AmazonReceipt { sku = sku, token = "amzn.test." + (++mReceiptCount) };
-		PluginRelay.Post(() => AmazonIAPManager.RaisePurchaseSuccessful(receipt));
+		PluginRelay.Post(() => AmazonIAPManager.RaisePurchaseFailed("FAILED"));
 	}
 }
 
@@ -41,7 +24,6 @@ public static class AmazonIAPManager
 	public static event Action<string> purchaseFailedEvent;
 
 	internal static void RaiseItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems) { if (itemDataRequestFinishedEvent != null) itemDataRequestFinishedEvent(unavailableSkus, availableItems); }
-	internal static void RaisePurchaseSuccessful(AmazonReceipt receipt) { if (purchaseSuccessfulEvent != null) purchaseSuccessfulEvent(receipt); }
 	internal static void RaisePurchaseFailed(string reason) { if (purchaseFailedEvent != null) purchaseFailedEvent(reason); }
 }
 

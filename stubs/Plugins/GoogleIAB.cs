@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 public static class GoogleIAB
 {
-	static bool mInitialized;
 	static bool mPayNextPurchase;
 	static int mOrderCount;
 	static List<GooglePurchase> mOwned = new List<GooglePurchase>();
@@ -17,44 +16,35 @@ public static class GoogleIAB
 
 	public static void init(string publicKey)
 	{
-		mInitialized = true;
 		PluginRelay.Post(GoogleIABManager.RaiseBillingSupported);
 	}
 
 	public static void queryInventory(string[] skus)
 	{
-		if (!mInitialized)
-		{
-			PluginRelay.Post(() => GoogleIABManager.RaiseQueryInventoryFailed("Billing not initialized"));
-			return;
-		}
 		List<GooglePurchase> owned = mOwned.FindAll(p => Array.IndexOf(skus, p.productId) >= 0);
 		PluginRelay.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(owned));
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)
 	{
-		bool paid = mInitialized && mPayNextPurchase;
+		bool paid = mPayNextPurchase;
 		mPayNextPurchase = false;
 		if (!paid)
 		{
-			PluginRelay.Post(() => GoogleIABManager.RaisePurchaseFailed(mInitialized ? "User cancelled" : "Billing not initialized"));
+			PluginRelay.Post(() => GoogleIABManager.RaisePurchaseFailed("User cancelled"));
 			return;
 		}
-		GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = "GPA.test." + (++mOrderCount), developerPayload = developerPayload };
+		GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = "GPA.test." + (++mOrderCount) };
 		mOwned.Add(purchase);
 		PluginRelay.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
 	}
 
-	/// <summary>Consumes an owned purchase of the sku; fails when none is owned.</summary>
+	/// <summary>Consumes an owned purchase of the sku.</summary>
 	public static void consumeProduct(string sku)
 	{
 		GooglePurchase purchase = mOwned.Find(p => p.productId == sku);
 		if (purchase == null)
-		{
-			PluginRelay.Post(() => GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned"));
 			return;
-		}
 		mOwned.Remove(purchase);
 		PluginRelay.Post(() => GoogleIABManager.RaiseConsumePurchaseSucceeded(purchase));
 	}
@@ -64,24 +54,19 @@ public static class GoogleIABManager
 {
 	public static event Action billingSupportedEvent;
 	public static event Action<List<GooglePurchase>> queryInventorySucceededEvent;
-	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
 	public static event Action<string> purchaseFailedEvent;
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-	public static event Action<string> consumePurchaseFailedEvent;
 
 	internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> owned) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(owned); }
-	internal static void RaiseQueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
 	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
-	internal static void RaiseConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
 }
 
 public class GooglePurchase
 {
 	public string productId;
 	public string orderId;
-	public string developerPayload;
 }

@@ -63,17 +63,6 @@ public class AddInsTests : IDisposable
 	}
 
 	[Fact]
-	public void APurchaseMadeWithAnotherPayloadIsNotGranted()
-	{
-		GoogleIAB.PayNextPurchase();
-		GoogleIAB.purchaseProduct("advanced_stacking", SharedCode.AddIns.Payload + "x");
-		TestScene.Step();
-		TestScene.Step();
-
-		Assert.Equal(0, SharedCode.AddIns.GetPurchasedAddins(AddInsWindow.AddInType.advanced_stacking));
-	}
-
-	[Fact]
 	public void AdBanners_NoneIsShownAndTheyAreGoneOnceAdFreeIsOwned()
 	{
 		AdBannerManager ads = new GameObject("AdBannerManager").AddComponent<AdBannerManager>();

@@ -24,55 +24,10 @@ public class MenusTests : IDisposable
 		TestScene.Close(m_Dir);
 	}
 
-	static Clickable3DCheckbox Check(Transform parent, float x, float y, string label)
-	{
-		return TestScene.Button(parent, x, y, label).gameObject.AddComponent<Clickable3DCheckbox>();
-	}
-
-	static Clickable3DCheckbox[] Pair(Clickable3DCheckbox on, Clickable3DCheckbox off)
-	{
-		on.m_Siblings = off.m_Siblings = new Clickable3DCheckbox[] { on, off };
-		return on.m_Siblings;
-	}
-
-	static HoldableButton[] Holdables(Transform parent, float y, params string[] captions)
-	{
-		HoldableButton[] buttons = new HoldableButton[captions.Length];
-		for (int i = 0; i < captions.Length; i++)
-			buttons[i] = TestScene.Button(parent, -6f + i, y, captions[i]).gameObject.AddComponent<HoldableButton>();
-		return buttons;
-	}
-
 	[Fact]
 	public void OptionsControlsAndGraphicsQualityAreChosenAndKept()
 	{
-		OptionsMenu options = TestScene.Build<OptionsMenu>("OptionsMenu", null, (o, t) =>
-		{
-			Pair(o.m_Sound_On = Check(t, -6f, 4.5f, "Sound On"), o.m_Sound_Off = Check(t, -5f, 4.5f, "Sound Off"));
-			Pair(o.m_DamageCaption_On = Check(t, -4f, 4.5f, "Captions On"), o.m_DamageCaption_Off = Check(t, -3f, 4.5f, "Captions Off"));
-			Pair(o.m_ItemLayout_Vertical = Check(t, -2f, 4.5f, "Vertical"), o.m_ItemLayout_Horizontal = Check(t, -1f, 4.5f, "Horizontal"));
-			o.m_MusicVolume = TestScene.Bar(t, 3f, 4.5f, 3f);
-			o.m_MusicVolumeValue = TestScene.Text(t);
-			o.m_SoundVolume = TestScene.Bar(t, 3f, 3.5f, 3f);
-			o.m_SoundVolumeValue = TestScene.Text(t);
-		});
-		TestScene.Build<ControlType>("ControlType", null, (c, t) =>
-		{
-			c.m_MainButtons = Holdables(t, 1f, "Touch", "Swipe", "Stick", "Tilt");
-			c.m_Calibrate = TestScene.Button(t, -1f, 1f, "Calibrate").gameObject.AddComponent<HoldableButton>();
-			c.m_InvertForwardCheckbox = Check(t, 0f, 1f, "Invert");
-			c.m_SensitivityScrollbar = TestScene.Bar(t, 3f, 2.5f, 3f);
-			c.m_SensitivityText = TestScene.Text(t);
-			c.m_DescriptionText = TestScene.Text(t);
-			c.m_Orientation_Text = TestScene.Text(t);
-			c.m_OrientationCaption_Text = TestScene.Text(t);
-		});
-		TestScene.Build<GraphicsType>("GraphicsType", null, (g, t) =>
-		{
-			g.m_MainButtons = Holdables(t, -1f, "Fastest", "Normal", "High Res");
-			g.m_ApplyingMessage = TestScene.Child(t, "Applying", 0f, -2f);
-			g.m_DescriptionText = TestScene.Text(t);
-		});
+		TestScene.MenuPanels(null);
 		TestScene.Step();
 
 		TestScene.Click(TestScene.Find("Sound Off"));
@@ -82,15 +37,15 @@ public class MenusTests : IDisposable
 		TestScene.Run(0.6f);
 		Assert.Equal(QualityLevel.Fastest, QualitySettings.currentLevel);
 
-		// closing the options panel stores them
-		options.gameObject.SetActive(false);
-		SharedCode.GameOptions.mSoundOn = true;
+		// closing the options panel stores them; the next run reads them back
+		OptionsMenu.mSelf.gameObject.SetActive(false);
+		Assert.Equal((int)QualityLevel.Fastest, PlayerPrefs.GetInt("QualityLevel", -1));
+		Engine.Reset();
 		SharedCode.GameOptions.Load();
 		PlayerShip.LoadControlSettings();
 		Assert.False(SharedCode.GameOptions.mSoundOn);
 		Assert.Equal(0.5f, SharedCode.GameOptions.MusicVolume, 3);
 		Assert.Equal(PlayerShip.ControlStyle.Thumbstick, PlayerShip.mControlStyle);
-		Assert.Equal((int)QualityLevel.Fastest, PlayerPrefs.GetInt("QualityLevel", -1));
 	}
 
 	[Fact]
@@ -136,29 +91,12 @@ public class MenusTests : IDisposable
 		LevelManager.mPlayerInfo = new SharedCode.PlayerInfo();
 		LevelManager.mPlayerInfo.m_HighestMissionCompleted = 29;
 		LevelManager.mPlayerInfo.m_Gold = 700;
-		LevelManager.mPlayerInfo.Save(false);
+		MissionMap.mSelectedMission = MissionMap.Missions.Mission1;
+		LevelManager.mSceneInfo = new SceneInfo();
+		LevelManager.mSceneInfo.SetRequirements(60f, 1, 100);
+		LevelManager.mPlayerInfo.Save(true);
 
-		TestScene.Build<ScreenFade>("ScreenFade", null, (f, t) => { });
-		TestScene.Build<ConfirmationPrompt>("ConfirmationPrompt", null, (p, t) =>
-		{
-			p.m_ButtonCancel = TestScene.Button(t, -1f, 4.5f, "Cancel");
-			p.m_ButtonYes = TestScene.Button(t, 1f, 4.5f, "Yes");
-			p.m_Caption = TestScene.Text(t);
-		});
-		TestScene.Build<DifficultySelectionBar>("DifficultySelectionBar", null, (b, t) =>
-		{
-			b.m_Button_Down = TestScene.Button(t, -3f, -1f, "Down");
-			b.m_Button_Up = TestScene.Button(t, 3f, -1f, "Up");
-			b.m_Button_Ok = TestScene.Button(t, 1f, -3.5f, "Ok");
-			b.m_Button_Back = TestScene.Button(t, -1f, -3.5f, "Cancel Bar");
-			b.m_Placeholder = TestScene.Child(t, "Placeholder", 0f, -1f).AddComponent<MeshRenderer>();
-			b.m_Heading = TestScene.Text(t);
-			b.m_SubDescription = TestScene.Text(t);
-			b.m_Warning = TestScene.Text(t);
-			GameObject block = new GameObject("Block");
-			b.m_BlockPrefab = block.AddComponent<MeshRenderer>();
-			Resources.Register("Block", block);
-		});
+		TestScene.DifficultyBar();
 		TestScene.Build<AdvanceDifficultyMessage>("AdvanceDifficultyMessage", null, (m, t) =>
 		{
 			TestScene.Fading(t.gameObject);
@@ -195,6 +133,7 @@ public class MenusTests : IDisposable
 		Assert.Equal(SaveSlots.Difficulty.hard, SaveSlots.mCurrentDifficulty);
 		Assert.Equal(-1, LevelManager.mPlayerInfo.m_HighestMissionCompleted);
 		Assert.Equal(700, LevelManager.mPlayerInfo.m_Gold);
+		Assert.Equal(string.Empty, SharedCode.PlayerInfo.GetMissionNode(MissionMap.Missions.Mission1).GetAttributeValue("StarsHealth"));
 	}
 
 	[Fact]

@@ -35,6 +35,7 @@ public class MissionMapTests : IDisposable
 	static void Played(MissionMap.Missions mission)
 	{
 		MissionMap.mSelectedMission = mission;
+		LevelManager.mPlayerInfo.m_LastMissionPlayed = (int)mission;
 		LevelManager.mSceneInfo = new SceneInfo();
 		LevelManager.mSceneInfo.SetRequirements(60f, 1, 100);
 		LevelManager.mSceneInfo.m_MissionPlayTime_InSeconds = 60f;
@@ -42,11 +43,6 @@ public class MissionMapTests : IDisposable
 		LevelManager.mSceneInfo.m_EnemiesKilled = 10;
 		LevelManager.mPlayerInfo.m_HighestMissionCompleted = Mathf.Max(LevelManager.mPlayerInfo.m_HighestMissionCompleted, (int)mission);
 		LevelManager.mPlayerInfo.Save(true);
-	}
-
-	static MeshRenderer Quad(Transform parent, float x, float y, float w, float h)
-	{
-		return TestScene.Quad(TestScene.Child(parent, "Quad", x, y), w, h);
 	}
 
 	static void Anchor(Transform map, MissionMap.Missions mission)
@@ -59,12 +55,12 @@ public class MissionMapTests : IDisposable
 			t.gameObject.AddComponent<Clickable3DObject>();
 			a.m_Mission = mission;
 			a.m_Title = TestScene.Text(t);
-			a.m_EndPoint = Quad(t, x, 0f, 0.1f, 0.1f).transform;
-			a.m_Foreground = Quad(t, x, 0f, 1f, 1f).transform;
-			a.m_ForegroundOverlay = Quad(t, x, 0f, 1f, 1f);
-			a.m_IncompleteIcon = Quad(t, x, 0.5f, 0.2f, 0.2f);
-			a.m_LockedIcon = Quad(t, x, 0.5f, 0.2f, 0.2f);
-			a.m_CompletedIcon = Quad(t, x, 0.5f, 0.2f, 0.2f);
+			a.m_EndPoint = TestScene.Quad(t, x, 0f, 0.1f, 0.1f).transform;
+			a.m_Foreground = TestScene.Quad(t, x, 0f, 1f, 1f).transform;
+			a.m_ForegroundOverlay = TestScene.Quad(t, x, 0f, 1f, 1f);
+			a.m_IncompleteIcon = TestScene.Quad(t, x, 0.5f, 0.2f, 0.2f);
+			a.m_LockedIcon = TestScene.Quad(t, x, 0.5f, 0.2f, 0.2f);
+			a.m_CompletedIcon = TestScene.Quad(t, x, 0.5f, 0.2f, 0.2f);
 			a.m_RedText = new Material((Shader)null);
 		});
 	}
@@ -94,10 +90,10 @@ public class MissionMapTests : IDisposable
 		});
 		TestScene.Build<MissionMapDetailsBox>("MissionMapDetailsBox", null, (d, t) =>
 		{
-			d.m_TopBorder = Quad(t, 0f, -3f, 6f, 0.2f);
-			d.m_CenterBG = Quad(t, 0f, -3.7f, 6f, 1.2f);
-			d.m_BottomBorder = Quad(t, 0f, -4.4f, 6f, 0.2f);
-			d.m_TypeIcon = Quad(t, -2.5f, -3.7f, 0.5f, 0.5f);
+			d.m_TopBorder = TestScene.Quad(t, 0f, -3f, 6f, 0.2f);
+			d.m_CenterBG = TestScene.Quad(t, 0f, -3.7f, 6f, 1.2f);
+			d.m_BottomBorder = TestScene.Quad(t, 0f, -4.4f, 6f, 0.2f);
+			d.m_TypeIcon = TestScene.Quad(t, -2.5f, -3.7f, 0.5f, 0.5f);
 			d.m_Title = TestScene.Text(t).gameObject.AddComponent<TypingText>();
 			d.m_StarRequirementText = TestScene.Text(t);
 			d.m_RedText = new Material((Shader)null);
@@ -110,7 +106,7 @@ public class MissionMapTests : IDisposable
 				{
 					r.m_RowType = type;
 					TestScene.Text(rt).gameObject.AddComponent<TypingText>();
-					r.m_Stars = new MeshRenderer[] { Quad(rt, 1f, 0f, 0.2f, 0.2f), Quad(rt, 1.3f, 0f, 0.2f, 0.2f), Quad(rt, 1.6f, 0f, 0.2f, 0.2f) };
+					r.m_Stars = new MeshRenderer[] { TestScene.Quad(rt, 1f, 0f, 0.2f, 0.2f), TestScene.Quad(rt, 1.3f, 0f, 0.2f, 0.2f), TestScene.Quad(rt, 1.6f, 0f, 0.2f, 0.2f) };
 					r.m_BlankStarMaterial = new Material((Shader)null);
 					r.m_FilledStarMaterial = new Material((Shader)null);
 				});
@@ -136,12 +132,25 @@ public class MissionMapTests : IDisposable
 		return MissionAnchor.mMissionAnchors[(int)mission];
 	}
 
+	static void Choose(MissionMap.Missions mission)
+	{
+		TestScene.Click(AnchorOf(mission).GetComponent<Clickable3DObject>());
+		TestScene.Run(2f);
+	}
+
+	void StartIsRefused()
+	{
+		TestScene.Click(TestScene.Find("Start Mission"));
+		TestScene.Run(1.5f);
+		Assert.True(MissionMapMessage.mSelf.gameObject.activeSelf);
+		Assert.Null(m_LoadedScene);
+	}
+
 	[Fact]
 	public void MissionIsChosenWithItsStarsAndStarted()
 	{
 		Played(MissionMap.Missions.Mission1);
 		Played(MissionMap.Missions.Mission2);
-		MissionMap.mSelectedMission = MissionMap.Missions.Mission1;
 		BuildMap();
 
 		// two henchmen battles with all nine stars each; the sequence after them is open
@@ -151,27 +160,20 @@ public class MissionMapTests : IDisposable
 		Assert.False(AnchorOf(MissionMap.Missions.Mission3).Locked);
 		Assert.False(AnchorOf(MissionMap.Missions.Mission4).gameObject.activeSelf);
 
-		// once the screen has faded in, the details show the centred mission's stars
+		// once the screen has faded in, the details show the last mission played with its stars
 		TestScene.Run(2.5f);
-		Assert.Equal("Mission 1", MissionMapDetailsBox.mSelf.m_Title.m_Text);
+		Assert.Equal("Mission 2", MissionMapDetailsBox.mSelf.m_Title.m_Text);
 		Assert.Equal(3, MissionMapDetailsBox.mSelf.m_StarRows[2].StarCount);
 
-		// dragged, the map settles on the anchor nearest the centre; tapped, on that anchor
-		TestScene.Drag(new Vector3(1f, 1f, 0f), new Vector3(-2.6f, 1f, 0f));
-		TestScene.Run(2f);
-		Assert.Equal(MissionMap.Missions.Mission3, MissionMap.mSelectedMission);
-		Assert.True(AnchorOf(MissionMap.Missions.Mission3).Selected);
+		// tapped, the map centres on the anchor
+		Choose(MissionMap.Missions.Mission3);
+		Assert.Equal(Vector3.zero, AnchorOf(MissionMap.Missions.Mission3).transform.position);
 		Assert.Equal("Mission 3", MissionMapDetailsBox.mSelf.m_Title.m_Text);
-
-		TestScene.Click(AnchorOf(MissionMap.Missions.Mission2).GetComponent<Clickable3DObject>());
-		TestScene.Run(2f);
-		Assert.Equal(Vector3.zero, AnchorOf(MissionMap.Missions.Mission2).transform.position);
-		Assert.Equal("Mission 2", MissionMapDetailsBox.mSelf.m_Title.m_Text);
 
 		TestScene.Click(TestScene.Find("Start Mission"));
 		TestScene.Run(1.5f);
-		Assert.Equal("Mission2", m_LoadedScene);
-		Assert.Equal(MissionMap.Missions.Mission2, MissionSpawnManager.mCurrentMission);
+		Assert.Equal("Mission3", m_LoadedScene);
+		Assert.Equal(MissionMap.Missions.Mission3, MissionSpawnManager.mCurrentMission);
 	}
 
 	[Fact]
@@ -181,19 +183,16 @@ public class MissionMapTests : IDisposable
 		Played(MissionMap.Missions.Mission1);
 		LevelManager.mPlayerInfo.m_HighestMissionCompleted = 1;
 		LevelManager.mPlayerInfo.Save(false);
-		MissionMap.mSelectedMission = MissionMap.Missions.Mission3;
 		BuildMap();
-		TestScene.Run(3f);
+		TestScene.Run(2.5f);
+		Choose(MissionMap.Missions.Mission3);
 
 		// Normal asks six stars of each henchmen battle before it: 12, and the slot has 9
 		Assert.True(AnchorOf(MissionMap.Missions.Mission3).Locked);
 		Assert.Equal("12", AnchorOf(MissionMap.Missions.Mission3).m_Title.text);
 		Assert.Equal("12 Stars to Unlock", MissionMapDetailsBox.mSelf.m_StarRequirementText.text);
 
-		TestScene.Click(TestScene.Find("Start Mission"));
-		TestScene.Run(1.5f);
-		Assert.True(MissionMapMessage.mSelf.gameObject.activeSelf);
-		Assert.Null(m_LoadedScene);
+		StartIsRefused();
 	}
 
 	[Fact]
@@ -201,19 +200,17 @@ public class MissionMapTests : IDisposable
 	{
 		for (MissionMap.Missions mission = MissionMap.Missions.Mission1; mission <= MissionMap.Missions.Mission30; mission++)
 			Played(mission);
-		MissionMap.mSelectedMission = MissionMap.Missions.Mission31;
+		MissionMap.mMissionCompletedLastGame = true;
 		BuildMap();
 		TestScene.Run(3f);
 
-		// enough stars, but the "Deep Space" add-in was never bought
+		// after the last base mission, enough stars, but the "Deep Space" add-in was never bought
+		Assert.Equal(MissionMap.Missions.Mission31, MissionMap.mSelectedMission);
 		Assert.False(AnchorOf(MissionMap.Missions.Mission31).Locked);
 		Assert.True(AnchorOf(MissionMap.Missions.TheEnd).gameObject.activeSelf);
 		Assert.StartsWith("Purchase \"Deep Space\"", MissionMapDetailsBox.mSelf.m_StarRequirementText.text);
 
-		TestScene.Click(TestScene.Find("Start Mission"));
-		TestScene.Run(1.5f);
-		Assert.True(MissionMapMessage.mSelf.gameObject.activeSelf);
-		Assert.Null(m_LoadedScene);
+		StartIsRefused();
 	}
 
 	[Fact]
@@ -245,7 +242,6 @@ public class MissionMapTests : IDisposable
 	public void ShipConfigurationOpensFromTheMapWithHelpAndWeaponSets()
 	{
 		Played(MissionMap.Missions.Mission1);
-		MissionMap.mSelectedMission = MissionMap.Missions.Mission1;
 		InventoryHUD_BG.mLastSelectedScreen = "STATS";
 		BuildMap();
 		TestScene.Run(2.5f);

@@ -1,12 +1,11 @@
 using System;
-using System.Linq;
 using System.Xml;
 using UnityEngine;
 using Xunit;
 using SpaceCommando.Framework;
 
 /// <summary>
-/// The rules a mission rests on, in a small mission scene (camera, HUD, level manager, player ship)
+/// The rules a mission rests on, in the start's mission scene as a prototype level (nothing spawns)
 /// driven frame by frame: hits and kills, the shield, lives and game over, star ratings.
 /// </summary>
 public class MissionRulesTests : IDisposable
@@ -17,28 +16,7 @@ public class MissionRulesTests : IDisposable
 	public MissionRulesTests()
 	{
 		m_Dir = TestScene.Open();
-		SpriteBase.ResetStatic();
-		PauseButton.mGamePaused = false;
-		MissionSpawnManager.mCurrentMission = MissionMap.Missions.Mission1;
-		Camera.main.gameObject.AddComponent<CameraHelper>();
-		
-		BuildHud();
-		
-		GameObject level = Inactive("Level", null);
-		level.AddComponent<LevelManager>().m_IsPrototypeLevel = true;
-		level.SetActive(true);
-		
-		GameObject ship = Inactive("Player", null);
-		ship.layer = LayerMask.NameToLayer("Player");
-		ship.AddComponent<SphereCollider>().isTrigger = true;
-		GameObject shield = Inactive("Shield", ship.transform);
-		SphereCollider shieldCollider = shield.AddComponent<SphereCollider>();
-		shieldCollider.isTrigger = true;
-		shieldCollider.radius = 1.5f;
-		shield.AddComponent<ForceField>().m_Materials = new Material[4];
-		shield.SetActive(true);
-		ship.AddComponent<PlayerShip>().m_Shield = shield.transform;
-		ship.SetActive(true);
+		MissionScene.OpenPrototype();
 		
 		// What the mission's start would do: the ship launches and play begins.
 		PlayerShip.mSelf.m_SpriteBase.Spawn();
@@ -58,68 +36,6 @@ public class MissionRulesTests : IDisposable
 		g.SetActive(false);
 		g.transform.parent = parent;
 		return g;
-	}
-	
-	/// <summary>
-	/// The HUD pieces a kill reaches: score and kill captions, experience bar, score popups.
-	/// </summary>
-	static void BuildHud()
-	{
-		GameObject textPrefab = new GameObject("ScrollingText");
-		textPrefab.AddComponent<MeshRenderer>();
-		textPrefab.AddComponent<TextMesh>();
-		textPrefab.AddComponent<ScrollingText>();
-		Resources.Register("ScrollingText", textPrefab);
-		GameObject texts = Inactive("ScrollingTextManager", null);
-		ScrollingTextManager manager = texts.AddComponent<ScrollingTextManager>();
-		manager.m_ScrollingTextPrefab = textPrefab.GetComponent<ScrollingText>();
-		manager.m_ColorMaterials = new Material[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
-		texts.SetActive(true);
-		
-		// One atlas for the icons and the projectile sprites, each sprite with a mesh.
-		string atlas = "<Atlas>";
-		string[] names = Enum.GetNames(typeof(Atlas_WeaponIcons.SpriteNames));
-		foreach(string name in names.Concat(Enum.GetNames(typeof(Atlas_WeaponProjectiles.SpriteNames))))
-		{
-			atlas += "<Sprite Name='" + name + "' Mesh='Meshes/" + name + ".asset'/>";
-			Resources.Register("Meshes/" + name, new Mesh());
-		}
-		Resources.Register("Atlases/WeaponIcons/WeaponIcons_Data", new TextAsset(atlas + "</Atlas>"));
-		GameObject buttonPrefab = new GameObject("WeaponButton");
-		Material weapons = new Material((Shader)null);
-		weapons.mainTexture = new Texture2D(1, 1);
-		weapons.mainTexture.name = "WeaponIcons";
-		buttonPrefab.AddComponent<MeshRenderer>().sharedMaterial = weapons;
-		buttonPrefab.AddComponent<MeshFilter>();
-		buttonPrefab.AddComponent<AtlasSprite>();
-		buttonPrefab.AddComponent<WeaponButton>();
-		Resources.Register("WeaponButton", buttonPrefab);
-		
-		GameObject hud = Inactive("HUD", null);
-		PlayerHUD3D hud3D = hud.AddComponent<PlayerHUD3D>();
-		hud3D.m_Gold = TestScene.Text(hud.transform);
-		hud3D.m_Lives = TestScene.Text(hud.transform);
-		hud3D.m_ArmorCaption = TestScene.Text(hud.transform);
-		hud3D.m_ShieldCaption = TestScene.Text(hud.transform);
-		hud3D.m_GunnerCaption = TestScene.Text(hud.transform);
-		hud3D.m_TimeValue = TestScene.Text(hud.transform);
-		hud3D.m_KillsValue = TestScene.Text(hud.transform);
-		hud3D.m_ScoreValue = TestScene.Text(hud.transform);
-		hud3D.m_WeaponButtonPlaceholder = TestScene.Text(hud.transform).GetComponent<MeshRenderer>();
-		hud3D.m_WeaponButtonPrefab = buttonPrefab.GetComponent<WeaponButton>();
-		hud3D.m_BossHealthMeterParent = Inactive("Boss", hud.transform);
-		hud3D.m_BossHealthMeter = TestScene.Text(hud3D.m_BossHealthMeterParent.transform).GetComponent<MeshRenderer>();
-		hud3D.m_DamageOverlay = TestScene.Text(hud.transform).GetComponent<MeshRenderer>();
-		GameObject noExperience = Inactive("NoExperience", hud.transform);
-		noExperience.AddComponent<MeshRenderer>();
-		hud3D.m_NoExperienceSymbol = noExperience.AddComponent<AnimateVisibility>();
-		hud3D.m_BuyAdvRanksButton = Inactive("BuyRanks", hud.transform).AddComponent<Clickable3DObject>();
-		PlayerExperienceMeter3D experience = hud.AddComponent<PlayerExperienceMeter3D>();
-		experience.m_MeshFG = TestScene.Text(hud.transform).GetComponent<MeshRenderer>();
-		experience.m_NextLevelValue = TestScene.Text(hud.transform);
-		noExperience.SetActive(true);
-		hud3D.m_BuyAdvRanksButton.gameObject.SetActive(true);
-		hud.SetActive(true);
 	}
 	
 	/// <summary>
@@ -174,6 +90,20 @@ public class MissionRulesTests : IDisposable
 	}
 	
 	[Fact]
+	public void KilledEnemiesDropPickupsButNeverTheLastBossesGoldShield()
+	{
+		UnityEngine.Random.seed = 3;
+		SpriteBase enemy = Sprite("Enemy", new Vector3(4f, 0f, 0f), 30, 10, 5, false);
+		for (int i = 0; i < 100; i++)
+		{
+			enemy.ApplyPoints();
+		}
+		
+		Assert.True(LevelManager.mSceneInfo.m_PickupsSpawned > 0);
+		Assert.True(PickupManager.mSelf.m_GoldShieldPickups.AreAllProjectilesAvailable());
+	}
+	
+	[Fact]
 	public void TheShieldTakesEnemyFireUntilItRunsOut()
 	{
 		PlayerShip ship = PlayerShip.mSelf;
@@ -216,9 +146,9 @@ public class MissionRulesTests : IDisposable
 		Assert.Equal(LevelManager.GameState.Over, LevelManager.mSelf.m_GameState);
 		Assert.True(LevelManager.mSelf.IsInvoking("ShowGameOver"));
 		
-		// No game-over screen in this scene; the ship must stay lost.
-		LevelManager.mSelf.CancelInvoke("ShowGameOver");
+		// The game-over screen comes up; the ship stays lost.
 		Step(300);
+		Assert.True(GameOverBG.mSelf.gameObject.activeSelf);
 		Assert.False(ship.m_IsAlive);
 		Assert.True(ship.gameObject.activeSelf);
 	}
@@ -252,15 +182,18 @@ public class MissionRulesTests : IDisposable
 	}
 	
 	[Fact]
-	public void ACheckpointKeepsTheMomentItWasTaken()
+	public void ACheckpointKeepsTheMomentItWasTakenAndGivesItBack()
 	{
 		PlayerShip ship = PlayerShip.mSelf;
+		LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.ShieldBoostChip] = 3;
+		LevelManager.UpdateWeaponMods();
 		Step(180);
 		ship.EnableShield(LevelManager.mSceneInfo.m_Time - 2f, ForceField.ShieldType.Invincibility);
 		ship.m_SpriteBase.m_Health = 30;
 		LevelManager.mSceneInfo.IncrementScore(300);
 		
-		CheckPoint checkPoint = LevelManager.mSelf.CreateCheckpoint();
+		LevelManager.mSelf.SaveCheckpoint();
+		CheckPoint checkPoint = LevelManager.mSelf.m_CheckPoints[0];
 		LevelManager.mSceneInfo.IncrementScore(100);
 		LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_Nuke] = 3;
 		ship.m_SpriteBase.m_Health = 10;
@@ -270,46 +203,20 @@ public class MissionRulesTests : IDisposable
 		Assert.Equal(30, checkPoint.m_PlayerHealth);
 		Assert.Equal(ForceField.ShieldType.Invincibility, checkPoint.m_ActiveShieldType);
 		Assert.Equal(ship.ShieldTotalTimeout - 2f, checkPoint.m_ShieldTimeRemaining, 3);
+		
+		// Loaded a while later, the checkpoint leaves the shield (boost included) the time it had.
+		Step(60);
+		LevelManager.mSelf.LoadCheckpoint();
+		Assert.Equal(300, LevelManager.mSceneInfo.m_Score);
+		Assert.Equal(0, LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_Nuke]);
+		Assert.Equal(30, ship.m_SpriteBase.m_Health);
+		Assert.Equal(checkPoint.m_ShieldTimeRemaining, ship.ShieldTotalTimeout - (LevelManager.mSceneInfo.m_Time - ship.m_ShieldStartTime), 3);
 	}
 	
 	[Fact]
 	public void TheEquippedCannonFiresWhileTheScreenIsHeldAndItsShotsKill()
 	{
-		// A cannon mount on the ship with its pool of universal projectiles, as the ship prefab has.
-		GameObject shot = Inactive("Shot", null);
-		shot.layer = LayerMask.NameToLayer("PlayerWeapon");
-		GameObject warhead = Inactive("Warhead", shot.transform);
-		warhead.AddComponent<MeshRenderer>().sharedMaterial = PlayerHUD3D.mSelf.m_WeaponButtonPrefab.GetComponent<MeshRenderer>().sharedMaterial;
-		warhead.AddComponent<MeshFilter>();
-		warhead.AddComponent<AtlasSprite>();
-		GameObject hitbox = Inactive("Collider", shot.transform);
-		hitbox.AddComponent<SphereCollider>().isTrigger = true;
-		GameObject homing = Inactive("Homing", shot.transform);
-		homing.tag = "HomingCollider";
-		HomingProjectile homingProjectile = homing.AddComponent<HomingProjectile>();
-		homingProjectile.GetComponent<SphereCollider>().isTrigger = true;
-		shot.AddComponent<SpriteBase>();
-		UniversalProjectile universal = shot.AddComponent<UniversalProjectile>();
-		universal.m_WarHead = warhead;
-		universal.m_ProjectileCollider = hitbox;
-		universal.m_HomingProjectile = homingProjectile;
-		homingProjectile.m_Projectile = shot.GetComponent<Projectile>();
-		warhead.SetActive(true);
-		hitbox.SetActive(true);
-		homing.SetActive(true);
-		Resources.Register("Shot", shot);
-		
-		GameObject pool = Inactive("CannonShots", null);
-		ProjectileManager manager = pool.AddComponent<ProjectileManager>();
-		manager.m_ProjectilePrefab = shot.GetComponent<Projectile>();
-		manager.m_TotalWeapons = 6;
-		manager.m_ManageSpawnType = ProjectileManager.ManageSpawnType.Manual;
-		manager.m_Velocity = new Vector3(0.2f, 0f, 0f);
-		pool.SetActive(true);
-		GameObject mount = Inactive("Cannon", PlayerShip.mSelf.m_Transform);
-		mount.AddComponent<WeaponMount>().m_ProjectileManager = manager;
-		mount.SetActive(true);
-		
+		// The ship's cannon mount fires its pool of universal projectiles once a cannon is fitted.
 		LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard] = 1;
 		LevelManager.UpdateWeaponMods();
 		SpriteBase enemy = Sprite("Enemy", new Vector3(5f, 0f, 0f), 30, 10, 20, false);

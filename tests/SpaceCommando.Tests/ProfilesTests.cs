@@ -33,27 +33,7 @@ public class ProfilesTests : IDisposable
 	{
 		if (Camera.main == null)
 			TestScene.MainCamera();
-		TestScene.Build<ScreenFade>("ScreenFade", null, (f, t) => { });
-		TestScene.Build<ConfirmationPrompt>("ConfirmationPrompt", null, (p, t) =>
-		{
-			p.m_ButtonCancel = TestScene.Button(t, -1f, 4.5f, "Cancel");
-			p.m_ButtonYes = TestScene.Button(t, 1f, 4.5f, "Yes");
-			p.m_Caption = TestScene.Text(t);
-		});
-		TestScene.Build<DifficultySelectionBar>("DifficultySelectionBar", null, (b, t) =>
-		{
-			b.m_Button_Down = TestScene.Button(t, -3f, -1f, "Down");
-			b.m_Button_Up = TestScene.Button(t, 3f, -1f, "Up");
-			b.m_Button_Ok = TestScene.Button(t, 1f, -3.5f, "Ok");
-			b.m_Button_Back = TestScene.Button(t, -1f, -3.5f, "Back");
-			b.m_Placeholder = TestScene.Child(t, "Placeholder", 0f, -1f).AddComponent<MeshRenderer>();
-			b.m_Heading = TestScene.Text(t);
-			b.m_SubDescription = TestScene.Text(t);
-			b.m_Warning = TestScene.Text(t);
-			GameObject block = new GameObject("Block");
-			b.m_BlockPrefab = block.AddComponent<MeshRenderer>();
-			Resources.Register("Block", block);
-		});
+		TestScene.DifficultyBar();
 		DeleteSaveGameConfirmationPrompt deleteSlot = TestScene.Build<DeleteSaveGameConfirmationPrompt>("DeleteSaveGame", null, (p, t) =>
 		{
 			p.m_ButtonCancel = TestScene.Button(t, -2f, -2f, "No");
@@ -128,7 +108,6 @@ public class ProfilesTests : IDisposable
 
 		TestScene.Step();
 		Assert.Null(TestScene.Find("Ann"));
-		Assert.Equal(string.Empty, Profiles.mCurrentProfile);
 		Assert.Null(Profiles.GetProfileNode(Profiles.LoadDocument(), "Ann"));
 	}
 

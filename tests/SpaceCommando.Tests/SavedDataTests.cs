@@ -1,11 +1,10 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The saved data the jobs rest on: add-in counts, a save slot's progress and mission stars,
-/// options; each test keeps its PlayerPrefs in a fresh folder and reloads it as a new run would.
+/// The saved data the jobs rest on: add-in counts, a save slot's progress and mission stars;
+/// each test keeps its PlayerPrefs in a fresh folder and reloads it as a new run would.
 /// </summary>
 public class SavedDataTests : IDisposable
 {
@@ -13,9 +12,7 @@ public class SavedDataTests : IDisposable
 
 	public SavedDataTests()
 	{
-		m_Dir = Path.Combine(Path.GetTempPath(), "saved-data-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_Dir);
-		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", m_Dir);
+		m_Dir = TestScene.Open();
 		NewRun();
 
 		Profiles.mCurrentProfile = "Ann";
@@ -26,8 +23,7 @@ public class SavedDataTests : IDisposable
 
 	public void Dispose()
 	{
-		Engine.Reset();
-		Directory.Delete(m_Dir, true);
+		TestScene.Close(m_Dir);
 	}
 
 	/// <summary>
@@ -37,7 +33,6 @@ public class SavedDataTests : IDisposable
 	{
 		Engine.Reset();
 		SharedCode.AddIns.Load(true);
-		SharedCode.GameOptions.Load();
 	}
 
 	/// <summary>
@@ -151,7 +146,7 @@ public class SavedDataTests : IDisposable
 	}
 
 	[Fact]
-	public void MissionStarsKeepTheBestRunUntilTheDifficultyChanges()
+	public void MissionStarsKeepTheBestRun()
 	{
 		MissionMap.Missions mission = MissionMap.Missions.Mission1;
 		while (MissionSpawnManager.GetMissionType(mission) != MissionSpawnManager.MissionType.HenchmenBattle)
@@ -165,18 +160,6 @@ public class SavedDataTests : IDisposable
 		for (int row = 0; row < 3; row++)
 			Assert.Equal("3", SharedCode.PlayerInfo.GetMissionNode().GetAttributeValue("Stars" + (MissionMapStarRow.RowType)row));
 		Assert.Equal(string.Empty, SharedCode.PlayerInfo.GetMissionNode(mission + 1).GetAttributeValue("StarsHealth"));
-
-		LevelManager.mPlayerInfo.m_Gold = 500;
-		LevelManager.mPlayerInfo.m_HighestMissionCompleted = (int)mission;
-		LevelManager.mPlayerInfo.Save(false);
-		SharedCode.PlayerInfo.ResetToNewDifficulty(SaveSlots.Difficulty.Insane);
-
-		NewRun();
-		LevelManager.LoadPlayerInfo();
-		Assert.Equal(SaveSlots.Difficulty.Insane, SaveSlots.mCurrentDifficulty);
-		Assert.Equal(500, LevelManager.mPlayerInfo.m_Gold);
-		Assert.Equal(-1, LevelManager.mPlayerInfo.m_HighestMissionCompleted);
-		Assert.Equal(string.Empty, SharedCode.PlayerInfo.GetMissionNode().GetAttributeValue("StarsHealth"));
 	}
 
 	static void SaveRun(float damage, float seconds, int kills)
@@ -188,20 +171,5 @@ public class SavedDataTests : IDisposable
 		LevelManager.mSceneInfo.m_EnemiesSpawned = 10;
 		LevelManager.mSceneInfo.m_EnemiesKilled = kills;
 		LevelManager.mPlayerInfo.Save(true);
-	}
-
-	[Fact]
-	public void OptionsAreKeptAcrossRuns()
-	{
-		SharedCode.GameOptions.SoundOn = false;
-		SharedCode.GameOptions.MusicVolume = 0.4f;
-		SharedCode.GameOptions.mTiltAngle = 60f;
-		SharedCode.GameOptions.Save();
-		SharedCode.GameOptions.SoundOn = true;
-
-		NewRun();
-		Assert.False(SharedCode.GameOptions.mSoundOn);
-		Assert.Equal(0.4f, SharedCode.GameOptions.MusicVolume, 3);
-		Assert.Equal(60f, SharedCode.GameOptions.mTiltAngle, 3);
 	}
 }

@@ -195,24 +195,9 @@ internal static class InventoryScene
 
 	#region Parts
 
-	static T Prefab<T>(string path, Action<T, Transform> fields) where T : Component
-	{
-		GameObject go = new GameObject(path);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		fields(c, go.transform);
-		Resources.Register(path, go);
-		return c;
-	}
-
-	static MeshRenderer Quad(Transform parent, float x, float y, float w, float h)
-	{
-		return TestScene.Quad(TestScene.Child(parent, "Quad", x, y), w, h);
-	}
-
 	static MeshRenderer Icon(Transform parent, float x, float y, float size)
 	{
-		MeshRenderer r = Quad(parent, x, y, size, size);
+		MeshRenderer r = TestScene.Quad(parent, x, y, size, size);
 		r.sharedMaterial = Textured;
 		r.gameObject.AddComponent<AtlasSprite>();
 		return r;
@@ -232,7 +217,7 @@ internal static class InventoryScene
 		go.SetActive(false);
 		TestScene.Quad(go, w, h);
 		ScrollBar bar = go.AddComponent<ScrollBar>();
-		Quad(go.transform, x, y, 0.3f, 0.3f).gameObject.AddComponent<ScrollBarButton>();
+		TestScene.Quad(go.transform, x, y, 0.3f, 0.3f).gameObject.AddComponent<ScrollBarButton>();
 		if (arrows)
 		{
 			bar.m_ScrollDirection = ScrollBar.ScrollDirection.Horizontal;
@@ -263,16 +248,23 @@ internal static class InventoryScene
 		});
 	}
 
-	internal static void BuildScene()
+	/// <summary>
+	/// The screen; a mission scene, which has its own fade and captions, adds it with the menu's
+	/// tabs (controls, options, graphics and the mission menu) and the exit prompt.
+	/// </summary>
+	internal static void BuildScene(bool mission = false)
 	{
-		TestScene.Build<ScreenFade>("ScreenFade", null, (f, t) => t.gameObject.AddComponent<GUITexture>());
-		TestScene.Build<ScrollingTextManager>("ScrollingText", null, (m, t) =>
+		if (!mission)
 		{
-			m.m_MaxScrollingText = 0;
-			m.m_ColorMaterials = new Material[5];
-			for (int i = 0; i < 5; i++)
-				m.m_ColorMaterials[i] = new Material((Shader)null);
-		});
+			TestScene.Build<ScreenFade>("ScreenFade", null, (f, t) => t.gameObject.AddComponent<GUITexture>());
+			TestScene.Build<ScrollingTextManager>("ScrollingText", null, (m, t) =>
+			{
+				m.m_MaxScrollingText = 0;
+				m.m_ColorMaterials = new Material[5];
+				for (int i = 0; i < 5; i++)
+					m.m_ColorMaterials[i] = new Material((Shader)null);
+			});
+		}
 		TestScene.Build<EventCaption>("EventCaption", null, (e, t) => TestScene.Text(t));
 		ConfirmationPrompt prompt = TestScene.Build<ConfirmationPrompt>("ConfirmationPrompt", null, (p, t) =>
 		{
@@ -303,13 +295,13 @@ internal static class InventoryScene
 		});
 
 		// The shop, inventory and equip lists share one row and one drag icon prefab.
-		StoreWindowItem itemPrefab = Prefab<StoreWindowItem>("StoreWindowItem", (i, t) =>
+		StoreWindowItem itemPrefab = TestScene.Prefab<StoreWindowItem>("StoreWindowItem", (i, t) =>
 		{
-			i.m_BackgroundMesh = Quad(t, 0f, 0f, 2.6f, 0.5f);
+			i.m_BackgroundMesh = TestScene.Quad(t, 0f, 0f, 2.6f, 0.5f);
 			i.m_IconMesh = Icon(t, -1f, 0f, 0.4f);
 			i.m_Title = TestScene.Text(t); i.m_Count = TestScene.Text(t); i.m_PriceText = TestScene.Text(t);
 		});
-		StoreWindowItemDragable dragPrefab = Prefab<StoreWindowItemDragable>("Dragable", (d, t) =>
+		StoreWindowItemDragable dragPrefab = TestScene.Prefab<StoreWindowItemDragable>("Dragable", (d, t) =>
 		{
 			d.m_Icon = TestScene.Quad(t.gameObject, 0.4f, 0.4f);
 			d.m_Icon.sharedMaterial = Textured;
@@ -383,7 +375,7 @@ internal static class InventoryScene
 			}
 		});
 
-		MeshRenderer blockPrefab = Prefab<MeshRenderer>("AttributeBlock", (r, t) =>
+		MeshRenderer blockPrefab = TestScene.Prefab<MeshRenderer>("AttributeBlock", (r, t) =>
 			t.gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(0.3f, 0.3f, 0.01f)) });
 		TestScene.Build<StatsOverlay>("StatsOverlay", null, (o, t) =>
 		{
@@ -405,9 +397,9 @@ internal static class InventoryScene
 			}
 		});
 
-		AddInsTile tilePrefab = Prefab<AddInsTile>("AddInsTile", (a, t) =>
+		AddInsTile tilePrefab = TestScene.Prefab<AddInsTile>("AddInsTile", (a, t) =>
 		{
-			a.m_BackgroundMesh = Quad(t, 0f, 0f, 1.4f, 1.4f);
+			a.m_BackgroundMesh = TestScene.Quad(t, 0f, 0f, 1.4f, 1.4f);
 			a.m_AtlasSprite = Icon(t, 0f, 0.2f, 0.5f).GetComponent<AtlasSprite>();
 			a.m_Title = TestScene.Text(t); a.m_PriceText = TestScene.Text(t); a.m_ButtonBuyText = TestScene.Text(t); a.m_StatusText = TestScene.Text(t); a.m_CountText = TestScene.Text(t);
 			a.m_Button_Buy = TestScene.Button(t, -0.3f, -0.45f, "Buy"); a.m_Button_Use = TestScene.Button(t, 0.3f, 0.45f, "Use");
@@ -422,7 +414,19 @@ internal static class InventoryScene
 				w.m_AddInsTile_Prefab = tilePrefab;
 			});
 		});
-		TestScene.Build<MenuOverlay>("MenuOverlay", null, (m, t) => m.m_MainButtons = new HoldableButton[0]);
+		TestScene.Build<MenuOverlay>("MenuOverlay", null, (m, t) =>
+		{
+			m.m_MainButtons = mission ? TestScene.Holdables(t, -4f, "Controls", "Options", "Graphics", "Mission") : new HoldableButton[0];
+			if (!mission)
+				return;
+			TestScene.MenuPanels(t);
+			TestScene.Build<ExitPrompt>("ExitPrompt", t, (p, pt) => { p.m_Confirm = TestScene.Button(pt, -1f, -2f, "Confirm"); p.m_Abort = TestScene.Button(pt, 1f, -2f, "Abort"); });
+			TestScene.Build<MissionMenu>("MissionMenu", t, (p, pt) =>
+			{
+				p.m_Restart = TestScene.Button(pt, -3f, -3f, "Restart"); p.m_Checkpoint = TestScene.Button(pt, 0f, -3f, "Checkpoint"); p.m_Exit = TestScene.Button(pt, 3f, -3f, "Exit");
+				p.m_CenterBox = TestScene.Child(pt, "CenterBox", 0f, 0f); p.m_CenterBoxHeading = TestScene.Text(pt);
+			});
+		});
 
 		TestScene.Build<InventoryHUD_BG>("InventoryHUD", null, (h, t) =>
 		{

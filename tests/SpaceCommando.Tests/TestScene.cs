@@ -72,6 +72,19 @@ internal static class TestScene
 	}
 
 	/// <summary>
+	/// A registered prefab (out of the scene) built inactive with the given fields.
+	/// </summary>
+	internal static T Prefab<T>(string path, Action<T, Transform> fields) where T : Component
+	{
+		GameObject go = new GameObject(path);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		fields(c, go.transform);
+		Resources.Register(path, go);
+		return c;
+	}
+
+	/// <summary>
 	/// The active button showing the caption, or null.
 	/// </summary>
 	internal static Clickable3DObject Find(string caption)
@@ -120,6 +133,11 @@ internal static class TestScene
 		return r;
 	}
 
+	internal static MeshRenderer Quad(Transform parent, float x, float y, float w, float h)
+	{
+		return Quad(Child(parent, "Quad", x, y), w, h);
+	}
+
 	/// <summary>
 	/// A horizontal scroll bar with its sliding button.
 	/// </summary>
@@ -156,6 +174,87 @@ internal static class TestScene
 	{
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		go.AddComponent<MeshFadeRecursive>();
+	}
+
+	/// <summary>
+	/// The difficulty bar with the screen fade and the confirmation prompt it asks through.
+	/// </summary>
+	internal static void DifficultyBar()
+	{
+		Build<ScreenFade>("ScreenFade", null, (f, t) => { });
+		Build<ConfirmationPrompt>("ConfirmationPrompt", null, (p, t) =>
+		{
+			p.m_ButtonCancel = Button(t, -1f, 4.5f, "Cancel");
+			p.m_ButtonYes = Button(t, 1f, 4.5f, "Yes");
+			p.m_Caption = Text(t);
+		});
+		Build<DifficultySelectionBar>("DifficultySelectionBar", null, (b, t) =>
+		{
+			b.m_Button_Down = Button(t, -3f, -1f, "Down");
+			b.m_Button_Up = Button(t, 3f, -1f, "Up");
+			b.m_Button_Ok = Button(t, 1f, -3.5f, "Ok");
+			b.m_Button_Back = Button(t, -1f, -3.5f, "Cancel Bar");
+			b.m_Placeholder = Child(t, "Placeholder", 0f, -1f).AddComponent<MeshRenderer>();
+			b.m_Heading = Text(t);
+			b.m_SubDescription = Text(t);
+			b.m_Warning = Text(t);
+			GameObject block = new GameObject("Block");
+			b.m_BlockPrefab = block.AddComponent<MeshRenderer>();
+			Resources.Register("Block", block);
+		});
+	}
+
+	internal static Clickable3DCheckbox Check(Transform parent, float x, float y, string label)
+	{
+		return Button(parent, x, y, label).gameObject.AddComponent<Clickable3DCheckbox>();
+	}
+
+	internal static Clickable3DCheckbox[] Pair(Clickable3DCheckbox on, Clickable3DCheckbox off)
+	{
+		on.m_Siblings = off.m_Siblings = new Clickable3DCheckbox[] { on, off };
+		return on.m_Siblings;
+	}
+
+	internal static HoldableButton[] Holdables(Transform parent, float y, params string[] captions)
+	{
+		HoldableButton[] buttons = new HoldableButton[captions.Length];
+		for (int i = 0; i < captions.Length; i++)
+			buttons[i] = Button(parent, -6f + i, y, captions[i]).gameObject.AddComponent<HoldableButton>();
+		return buttons;
+	}
+
+	/// <summary>
+	/// The menu's options, controls and graphics quality panels.
+	/// </summary>
+	internal static void MenuPanels(Transform parent)
+	{
+		Build<OptionsMenu>("OptionsMenu", parent, (o, t) =>
+		{
+			Pair(o.m_Sound_On = Check(t, -6f, 4.5f, "Sound On"), o.m_Sound_Off = Check(t, -5f, 4.5f, "Sound Off"));
+			Pair(o.m_DamageCaption_On = Check(t, -4f, 4.5f, "Captions On"), o.m_DamageCaption_Off = Check(t, -3f, 4.5f, "Captions Off"));
+			Pair(o.m_ItemLayout_Vertical = Check(t, -2f, 4.5f, "Vertical"), o.m_ItemLayout_Horizontal = Check(t, -1f, 4.5f, "Horizontal"));
+			o.m_MusicVolume = Bar(t, 3f, 4.5f, 3f);
+			o.m_MusicVolumeValue = Text(t);
+			o.m_SoundVolume = Bar(t, 3f, 3.5f, 3f);
+			o.m_SoundVolumeValue = Text(t);
+		});
+		Build<ControlType>("ControlType", parent, (c, t) =>
+		{
+			c.m_MainButtons = Holdables(t, 1f, "Touch", "Swipe", "Stick", "Tilt");
+			c.m_Calibrate = Button(t, -1f, 1f, "Calibrate").gameObject.AddComponent<HoldableButton>();
+			c.m_InvertForwardCheckbox = Check(t, 0f, 1f, "Invert");
+			c.m_SensitivityScrollbar = Bar(t, 3f, 2.5f, 3f);
+			c.m_SensitivityText = Text(t);
+			c.m_DescriptionText = Text(t);
+			c.m_Orientation_Text = Text(t);
+			c.m_OrientationCaption_Text = Text(t);
+		});
+		Build<GraphicsType>("GraphicsType", parent, (g, t) =>
+		{
+			g.m_MainButtons = Holdables(t, -1f, "Fastest", "Normal", "High Res");
+			g.m_ApplyingMessage = Child(t, "Applying", 0f, -2f);
+			g.m_DescriptionText = Text(t);
+		});
 	}
 
 	/// <summary>

@@ -48,16 +48,6 @@ public class WebTests : IDisposable
 		return TestScene.Build<T>(typeof(T).Name, null, fields);
 	}
 
-	/// <summary>
-	/// A prefab: built inactive, registered, and so taken out of the scene.
-	/// </summary>
-	static T Prefab<T>(Action<T, Transform> fields) where T : MonoBehaviour
-	{
-		T c = TestScene.Build<T>(typeof(T).Name, null, fields, false);
-		Resources.Register(typeof(T).Name, c.gameObject);
-		return c;
-	}
-
 	static InputField Field(Clickable3DObject button)
 	{
 		return button.gameObject.AddComponent<InputField>();
@@ -86,16 +76,18 @@ public class WebTests : IDisposable
 
 	#region Screens
 
+	static void SignInFields(LeaderBoardSignIn d, Transform t, float x)
+	{
+		d.m_GamertagButton = Button(t, x, 2f); d.m_PasswordButton = Button(t, x, 1f);
+		d.m_BackButton = Button(t, x, 0f); d.m_OkButton = Button(t, x, -1f); d.m_JoinButton = Button(t, x, -2f);
+		d.m_GamertagField = Field(d.m_GamertagButton); d.m_PasswordField = Field(d.m_PasswordButton);
+		d.m_Heading = Text(t); d.m_Description = Text(t);
+		d.m_ErrorMessage = Error(t, x); d.m_CameraTag = "";
+	}
+
 	static LeaderBoardSignIn SignInScreen(GameObject parent)
 	{
-		LeaderBoardSignIn s = Build<LeaderBoardSignIn>((d, t) =>
-		{
-			d.m_GamertagButton = Button(t, -4f, 2f); d.m_PasswordButton = Button(t, -4f, 1f);
-			d.m_BackButton = Button(t, -4f, 0f); d.m_OkButton = Button(t, -4f, -1f); d.m_JoinButton = Button(t, -4f, -2f);
-			d.m_GamertagField = Field(d.m_GamertagButton); d.m_PasswordField = Field(d.m_PasswordButton);
-			d.m_Heading = Text(t); d.m_Description = Text(t);
-			d.m_ErrorMessage = Error(t, -4f); d.m_CameraTag = "";
-		});
+		LeaderBoardSignIn s = Build<LeaderBoardSignIn>((d, t) => SignInFields(d, t, -4f));
 		Step();
 		s.Show(parent);
 		return s;
@@ -126,25 +118,23 @@ public class WebTests : IDisposable
 	/// </summary>
 	static ScreenDeviceData DevicesScreen()
 	{
-		DeviceDataSignInDialog dialog = Prefab<DeviceDataSignInDialog>((d, t) =>
+		LeaderBoardSignIn dialog = TestScene.Prefab<LeaderBoardSignIn>("LeaderBoardSignIn", (d, t) =>
 		{
-			d.m_GamertagButton = Button(t, 2f, 2f); d.m_PasswordButton = Button(t, 2f, 1f);
-			d.m_BackButton = Button(t, 2f, 0f); d.m_OkButton = Button(t, 2f, -1f);
-			d.m_GamertagField = Field(d.m_GamertagButton); d.m_PasswordField = Field(d.m_PasswordButton);
-			d.m_ErrorMessage = Error(t, 2f); d.m_CameraTag = "";
+			SignInFields(d, t, 2f);
+			t.gameObject.AddComponent<DeviceDataSignInDialog>();
 		});
-		ConfirmationPrompt prompt = Prefab<ConfirmationPrompt>((d, t) =>
+		ConfirmationPrompt prompt = TestScene.Prefab<ConfirmationPrompt>("ConfirmationPrompt", (d, t) =>
 		{
 			d.m_ButtonYes = Button(t, 6f, 3f); d.m_ButtonCancel = Button(t, 6f, 2f); d.m_Caption = Text(t);
 		});
-		DeviceDataRow row = Prefab<DeviceDataRow>((d, t) =>
+		DeviceDataRow row = TestScene.Prefab<DeviceDataRow>("DeviceDataRow", (d, t) =>
 		{
 			d.m_DeviceModel = Text(t); d.m_LastUpdate = Text(t); d.m_Button_Restore = Button(t, -2f, 3f);
 		});
 
 		ScreenDeviceData s = Build<ScreenDeviceData>((d, t) =>
 		{
-			d.m_SignInDialogPrefab = dialog; d.m_ConfirmationPromptPrefab = prompt; d.m_DatarowPrefab = row;
+			d.m_SignInDialogPrefab = dialog.GetComponent<DeviceDataSignInDialog>(); d.m_ConfirmationPromptPrefab = prompt; d.m_DatarowPrefab = row;
 			d.m_Button_SignIn = Button(t, -6f, -2f); d.m_Button_RegisterDevice = Button(t, -6f, -3f); d.m_Button_Back = Button(t, -6f, -4f);
 			d.m_RestoreStatus = Text(t); d.m_Message = Text(t);
 			d.m_SignInMessage = Text(t).gameObject; d.m_ErrorMessage = Text(t).gameObject;
@@ -249,7 +239,7 @@ public class WebTests : IDisposable
 		Assert.Equal("This device has not been registered.", s.m_RestoreStatus.text);
 
 		Click(s.m_Button_SignIn);
-		DeviceDataSignInDialog dialog = DeviceDataSignInDialog.mSelf;
+		LeaderBoardSignIn dialog = DeviceDataSignInDialog.mSelf.GetComponent<LeaderBoardSignIn>();
 		Type(dialog.m_GamertagButton, "pilot");
 		Type(dialog.m_PasswordButton, "secret");
 		Click(dialog.m_OkButton);
