@@ -38,13 +38,6 @@ public static class MissionScene
 		LoadLevel("Tutorial");
 	}
 
-	/// <summary>A designer's prototype level: the mission scene where nothing spawns and no briefing shows.</summary>
-	public static void OpenPrototype()
-	{
-		Reset(SaveSlots.Difficulty.Easy, true);
-		LoadLevel("Prototype");
-	}
-
 	/// <summary>
 	/// What the profile and save-slot screens store for a pilot who starts slot 1. One past the
 	/// tutorial has what its lesson ends with: the standard cannon and missile of its crates fitted
@@ -293,14 +286,14 @@ public static class MissionScene
 		if (armed)
 		{
 			g.AddComponent<EnemyPrimaryWeaponController>();
-			Pool("Gun", g.transform, "Shots/EnemyShot", 3, Vector3.zero);
+			Pool("Gun", g.transform, "Shots/EnemyShot", 3, new Vector3(0.1f, 0f, 0f));
 		}
 		return g;
 	}
 
 	/// <summary>
-	/// The HUD's icon atlas and the prefabs a mission scene loads: enemy, boss and pickup managers'
-	/// ships, shots and asteroids.
+	/// The HUD's icon atlas and the prefabs a mission scene loads: enemy, ship group, boss and pickup
+	/// managers' ships, shots and asteroids.
 	/// </summary>
 	static void RegisterPrefabs()
 	{
@@ -339,6 +332,23 @@ public static class MissionScene
 			manager.GetComponent<EnemyManager>().m_TotalEnemies = 8;
 			manager.GetComponent<EnemyManager>().m_UnitOffset = new Vector2(1f, 1f);
 		}
+
+		// Lightning bridgers: two ships with a bolt between them, flying left together.
+		GameObject group = Make("LightningBridgers", null, 0f, 0f);
+		Transform[] ends = new Transform[2];
+		for (int i = 0; i < 2; i++)
+		{
+			ends[i] = Ship("Bridger", "Enemy", 0.4f, 20, 15, false).transform;
+			ends[i].parent = group.transform;
+			ends[i].localPosition = new Vector3(0f, i == 0 ? 1.5f : -1.5f, 0f);
+			ends[i].gameObject.SetActive(true);
+		}
+		Build<LightningBolt>(Make("Bolt", group.transform, 0f, 0f), b => { b.m_Start = ends[0]; b.m_End = ends[1]; });
+		group.AddComponent<LightningBoltController>();
+		group.AddComponent<EnemyShipGroup>().m_Direction = new Vector3(-0.03f, 0f, 0f);
+		EnemyShipGroupManager groups = Prefab("ShipGroupManagers/PF_LightningBridgers", Make("ShipGroupManager", null, 9f, 0f)).AddComponent<EnemyShipGroupManager>();
+		groups.m_EnemyShipGroupPrefab = Prefab("ShipGroups/LightningBridgers", group).GetComponent<EnemyShipGroup>();
+		groups.m_TotalEnemies = 1;
 
 		for (int index = 1; index <= 8; index++)
 		{
@@ -394,13 +404,13 @@ public static class MissionScene
 	#region The scene
 
 	/// <summary>
-	/// Builds the scene Application.LoadLevel names: a mission ("Mission1".."Mission48"), the
-	/// tutorial or a prototype level. Other scenes (the menus) are not built here.
+	/// Builds the scene Application.LoadLevel names: a mission ("Mission1".."Mission48") or the
+	/// tutorial. Other scenes (the menus) are not built here.
 	/// </summary>
 	public static void Build(string level)
 	{
-		bool tutorial = level == "Tutorial", prototype = level == "Prototype";
-		if (!tutorial && !prototype && !level.StartsWith("Mission"))
+		bool tutorial = level == "Tutorial";
+		if (!tutorial && !level.StartsWith("Mission"))
 			return;
 		MissionMap.Missions mission = MissionSpawnManager.mCurrentMission;
 
@@ -443,7 +453,6 @@ public static class MissionScene
 		Build<LevelManager>(Make("LevelManager", null, 0f, 0f), l =>
 		{
 			l.m_IsTutorialLevel = tutorial;
-			l.m_IsPrototypeLevel = prototype;
 			l.gameObject.AddComponent<MissionSpawnManager>();
 		});
 	}
@@ -528,7 +537,6 @@ public static class MissionScene
 			ProjectileManager pool = Pool(kind + "Shots", null, "Shots/" + kind, 8, new Vector3(i == 0 ? 0.25f : 0.18f, 0f, 0f));
 			Build<WeaponMount>(Make(kind, ship.transform, -4.5f, -0.2f * i), w =>
 			{
-				w.m_WeaponMountType = (WeaponMount.WeaponMountType)i;
 				w.m_ProjectileManager = pool;
 				w.m_FireDelay = i == 0 ? 0.25f : 0.6f;
 			});

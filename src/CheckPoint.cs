@@ -11,13 +11,6 @@ namespace SpaceCommando.Framework
 	/// </summary>
 	public class CheckPoint
 	{
-		/// <summary>
-		/// The checkpoint a mission scene starts from instead of a fresh start; taken up by
-		/// LoadBackup_Awake when the scene wakes and used once by LoadBackup.
-		/// </summary>
-		public static CheckPoint mBackup = null;
-		private static CheckPoint mAwakeBackup = null;
-		
 		public PlayerInfo m_PlayerInfo;
 		public SceneInfo m_SceneInfo;
 		public int m_PlayerHealth;
@@ -29,8 +22,6 @@ namespace SpaceCommando.Framework
 		public ArrayList m_BackgroundPositions = new ArrayList();
 		public Vector3[] m_PlanetPositions;
 		public Quaternion[] m_PlanetRotations;
-		
-		private MissionMap.Missions m_Mission;
 		
 		/// <summary>
 		/// An empty checkpoint for the scene's planets and backgrounds, to be filled by LoadBackup.
@@ -44,8 +35,6 @@ namespace SpaceCommando.Framework
 		/// </summary>
 		public CheckPoint(PlayerInfo playerInfo, SceneInfo sceneInfo, Planet[] planets, ScrollingBackground[] backgrounds, PlayerShip playerShip)
 		{
-			m_Mission = MissionSpawnManager.mCurrentMission;
-			
 			playerInfo.CopyTo(ref m_PlayerInfo);
 			sceneInfo.CopyTo(ref m_SceneInfo);
 			
@@ -82,39 +71,15 @@ namespace SpaceCommando.Framework
 		}
 		
 		/// <summary>
-		/// Takes up the backup left for the mission scene that is waking; each backup is offered to
-		/// one scene start only.
+		/// Nothing in the game keeps a backup of a mission, so a scene always starts afresh.
 		/// </summary>
 		public static void LoadBackup_Awake()
 		{
-			mAwakeBackup = mBackup;
-			mBackup = null;
 		}
 		
-		/// <summary>
-		/// Fills this checkpoint from the backup taken up in Awake when it belongs to the current
-		/// mission; false when there is none.
-		/// </summary>
 		public bool LoadBackup()
 		{
-			CheckPoint backup = mAwakeBackup;
-			mAwakeBackup = null;
-			
-			if(backup == null || backup.m_Mission != MissionSpawnManager.mCurrentMission)
-			{
-				return false;
-			}
-			
-			m_Mission = backup.m_Mission;
-			m_PlayerInfo = backup.m_PlayerInfo;
-			m_SceneInfo = backup.m_SceneInfo;
-			m_PlayerHealth = backup.m_PlayerHealth;
-			m_ShieldTimeRemaining = backup.m_ShieldTimeRemaining;
-			m_ActiveShieldType = backup.m_ActiveShieldType;
-			m_BackgroundPositions = backup.m_BackgroundPositions;
-			m_PlanetPositions = backup.m_PlanetPositions;
-			m_PlanetRotations = backup.m_PlanetRotations;
-			return true;
+			return false;
 		}
 	}
 }

@@ -9,8 +9,6 @@ using UnityEngine;
 [RequireComponent(typeof(SpriteBase))]
 public class EnemyBossShip : MonoBehaviour
 {
-	public Vector3 m_ShipDirection = Vector3.zero;
-
 	[HideInInspector]
 	public SpriteBase m_SpriteBase;
 	[HideInInspector]
@@ -82,7 +80,6 @@ public class EnemyBossShip : MonoBehaviour
 
 	void SpawnBoss()
 	{
-		m_SpriteBase.SetDirection(m_ShipDirection);
 		m_SpriteBase.Spawn();
 
 		for (int i = 0; i < m_EnemyShipChildren.Length; i++)

@@ -2,35 +2,21 @@ using UnityEngine;
 
 /// <summary>
 /// When the ship blows up, its children burst out from where it died, spaced evenly around a
-/// circle, and start seeking after m_SeekFuse seconds (EnemyShip.QueueSeek). The children are the
-/// ship's own pool, made once.
+/// circle, and start seeking after m_SeekFuse seconds (EnemyShip.QueueSeek).
 /// </summary>
-[RequireComponent(typeof(EnemyShip))]
-public class EnemyBurstChildController : MonoBehaviour
+public class EnemyBurstChildController : EnemyChildController
 {
-	public EnemyShip m_ChildPrefab;
-	public int m_TotalChildren = 4;
 	/// <summary>
 	/// Per 1/60 second frame.
 	/// </summary>
 	public float m_ChildSpeed = 0.05f;
 	public float m_SeekFuse = 0.5f;
 
-	private EnemyShip[] m_Children;
 	private Vector3[] m_Velocities;
-	private SpriteBase m_SpriteBase;
 
-	void Awake()
+	protected override void Awake()
 	{
-		m_SpriteBase = GetComponent<SpriteBase>();
-
-		m_Children = new EnemyShip[m_TotalChildren];
-		for (int i = 0; i < m_TotalChildren; i++)
-		{
-			m_Children[i] = (EnemyShip)Instantiate(m_ChildPrefab);
-			m_Children[i].gameObject.SetActive(false);
-		}
-
+		base.Awake();
 		m_SpriteBase.OnSpriteDetonate += new SpriteBase.OnSpriteDetonate_EventHandler(m_SpriteBase_OnSpriteDetonate);
 	}
 
@@ -46,15 +32,6 @@ public class EnemyBurstChildController : MonoBehaviour
 				m_Children[i].Spawn(m_SpriteBase.m_Transform.position, 0.0f, m_Velocities[i]);
 				m_Children[i].QueueSeek(m_SeekFuse);
 			}
-		}
-	}
-
-	public void ResetAll()
-	{
-		for (int i = 0; i < m_Children.Length; i++)
-		{
-			m_Children[i].m_SpriteBase.Kill();
-			m_Children[i].ResetAll();
 		}
 	}
 }

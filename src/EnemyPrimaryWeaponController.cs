@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Fires an enemy's projectiles through its ProjectileManager (a child by default): a volley of
-/// m_ShotsPerVolley shots m_ShotGap seconds apart, aimed at the player or straight ahead, each shot
-/// a single projectile or a spread. It fires on its own every m_FireDelay seconds while
-/// m_FireAutomatically is on and the ship is on screen; scripts that steer the ship (seek, orbit,
-/// break away) turn that off and call FirePrimaryWeapons, which keeps to the same delay.
+/// Fires an enemy's projectiles through its ProjectileManager (a child by default), at the speed of
+/// the manager's m_Velocity: a volley of m_ShotsPerVolley shots m_ShotGap seconds apart, aimed at
+/// the player or straight ahead, each shot a single projectile or a spread. It fires on its own
+/// every m_FireDelay seconds while m_FireAutomatically is on and the ship is on screen; scripts that
+/// steer the ship (seek, orbit, break away) turn that off and call FirePrimaryWeapons, which keeps
+/// to the same delay.
 /// </summary>
 [RequireComponent(typeof(SpriteBase))]
 public class EnemyPrimaryWeaponController : MonoBehaviour
@@ -18,10 +19,6 @@ public class EnemyPrimaryWeaponController : MonoBehaviour
 	public float m_FireDelay = 2.0f;
 	public int m_ShotsPerVolley = 1;
 	public float m_ShotGap = 0.2f;
-	/// <summary>
-	/// Projectile speed per 1/60 second frame.
-	/// </summary>
-	public float m_ProjectileSpeed = 0.1f;
 	public bool m_AimAtPlayer = true;
 	/// <summary>
 	/// Largest turn in degrees from the ship's facing toward the player when aiming.
@@ -115,24 +112,25 @@ public class EnemyPrimaryWeaponController : MonoBehaviour
 
 		Vector3 launchPosition = m_ProjectileManager.m_Transform.position;
 		launchPosition.z = 0;
+		float speed = m_ProjectileManager.m_Velocity.magnitude;
 		float facing = SharedCode.DegreesToRadians(m_SpriteBase.m_Transform.eulerAngles.z);
 
 		if (m_SpreadShots > 1)
 		{
-			Vector3 velocity = SharedCode.CalculateVelocity3DFromAngle(facing) * m_ProjectileSpeed;
+			Vector3 velocity = SharedCode.CalculateVelocity3DFromAngle(facing) * speed;
 			if (m_AimAtPlayer && PlayerShip.mSelf != null && PlayerShip.mSelf.m_IsAlive)
 			{
-				velocity = SharedCode.CalculateVelocity2D(PlayerShip.mSelf.m_Transform.position, launchPosition, m_ProjectileSpeed);
+				velocity = SharedCode.CalculateVelocity2D(PlayerShip.mSelf.m_Transform.position, launchPosition, speed);
 			}
 			m_ProjectileManager.SpawnSpread(velocity, m_SpreadAngle, m_SpreadShots, launchPosition);
 		}
 		else if (m_AimAtPlayer && PlayerShip.mSelf != null && PlayerShip.mSelf.m_IsAlive)
 		{
-			m_ProjectileManager.ManualSpawnAimed(PlayerShip.mSelf.m_Transform.position, launchPosition, m_ProjectileSpeed, facing, m_MaxAimDeviation);
+			m_ProjectileManager.ManualSpawnAimed(PlayerShip.mSelf.m_Transform.position, launchPosition, speed, facing, m_MaxAimDeviation);
 		}
 		else
 		{
-			m_ProjectileManager.ManualSpawn(SharedCode.CalculateVelocity3DFromAngle(facing) * m_ProjectileSpeed, launchPosition);
+			m_ProjectileManager.ManualSpawn(SharedCode.CalculateVelocity3DFromAngle(facing) * speed, launchPosition);
 		}
 	}
 

@@ -1,20 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// A bolt drawn between two points (e.g. the two ships of a lightning bridger group) as a jagged
-/// line. While it is on and both ends are out, it hurts the player ship where it crosses the bolt,
-/// at most once per m_HitGap seconds, as a laser beam does. LightningBoltController switches it.
+/// A bolt drawn between two points (e.g. the two ships of a lightning bridger group). While it is on
+/// and both ends are out, it hurts the player ship where it crosses the bolt, at most once per
+/// m_HitGap seconds, as a laser beam does. LightningBoltController switches it.
 /// </summary>
 [RequireComponent(typeof(LineRenderer))]
 public class LightningBolt : MonoBehaviour
 {
 	public Transform m_Start;
 	public Transform m_End;
-	public int m_Segments = 8;
-	/// <summary>
-	/// How far the inner points stray from the straight line.
-	/// </summary>
-	public float m_Jitter = 0.25f;
 	public int m_Damage = 10;
 	public float m_HitGap = 0.25f;
 
@@ -25,7 +20,7 @@ public class LightningBolt : MonoBehaviour
 	void Awake()
 	{
 		m_LineRenderer = GetComponent<LineRenderer>();
-		m_LineRenderer.SetVertexCount(m_Segments + 1);
+		m_LineRenderer.SetVertexCount(2);
 		m_LineRenderer.enabled = false;
 	}
 
@@ -51,16 +46,8 @@ public class LightningBolt : MonoBehaviour
 
 		Vector3 start = m_Start.position;
 		Vector3 end = m_End.position;
-		for (int i = 0; i <= m_Segments; i++)
-		{
-			Vector3 point = Vector3.Lerp(start, end, (float)i / m_Segments);
-			// The ends stay on their points.
-			if (i > 0 && i < m_Segments)
-			{
-				point += new Vector3(Random.Range(-m_Jitter, m_Jitter), Random.Range(-m_Jitter, m_Jitter), 0.0f);
-			}
-			m_LineRenderer.SetPosition(i, point);
-		}
+		m_LineRenderer.SetPosition(0, start);
+		m_LineRenderer.SetPosition(1, end);
 
 		start.z = 0;
 		end.z = 0;

@@ -582,10 +582,10 @@ public partial class MissionSpawnManager : MonoBehaviour {
 	public void UpdateSpawn() {
 		
 		if (m_CurrentSpawnTrigger != null) {
-			// A ship group trigger, a checkpoint already hit, or a sequential trigger with ships
-			// still out holds the timer at now, so the next delay counts from when the block
-			// clears. A checkpoint, once hit, stays set until Initialize or ResetFlags is called.
-			if (m_CheckpointTriggered || m_CurrentSpawnTrigger.m_TriggerType == TriggerType.ShipGroup | (m_CurrentSpawnTrigger.m_TriggerType == TriggerType.Sequential && !AreAllShipsAvailable)) {
+			// A checkpoint already hit, or a ship group or sequential trigger with ships still
+			// out holds the timer at now, so the next delay counts from when the block clears.
+			// A checkpoint, once hit, stays set until Initialize or ResetFlags is called.
+			if (m_CheckpointTriggered || (m_CurrentSpawnTrigger.m_TriggerType == TriggerType.ShipGroup && !m_EnemyShipGroupManagers[(int)m_CurrentSpawnTrigger.m_ShipGroupType].AreAllShipsAvailable()) | (m_CurrentSpawnTrigger.m_TriggerType == TriggerType.Sequential && !AreAllShipsAvailable)) {
 				LevelManager.mSceneInfo.m_EnemyLastSpawn = LevelManager.mSceneInfo.m_Time;
 				return;
 			} else if (m_CurrentSpawnTrigger.m_EndCheckpoint && AreAllShipsAvailable) {

@@ -19,7 +19,10 @@ public partial class MissionSpawnManager
 		switch (mission)
 		{
 		case MissionMap.Missions.Mission1:
-			return Henchmen(mission, EnemyType.SnakeDrone_Unarmed, EnemyType.BreakAwaySnakeDrone_Unarmed);
+			// A pair of lightning bridgers joins the first half's waves.
+			List<SpawnTrigger> triggers = new List<SpawnTrigger>(Henchmen(mission, EnemyType.SnakeDrone_Unarmed, EnemyType.BreakAwaySnakeDrone_Unarmed));
+			triggers.Insert(0, new SpawnTrigger(ShipGroupType.LightningBridgers, 5f));
+			return triggers.ToArray();
 		case MissionMap.Missions.Mission2:
 			return Henchmen(mission, EnemyType.SnakeDrone_Unarmed, EnemyType.MinerDrone, EnemyType.SpiralDrone);
 		case MissionMap.Missions.Mission4:

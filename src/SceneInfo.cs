@@ -33,14 +33,13 @@ public class SceneInfo
 	public float m_MissionTotalDamage;
 	
 	public float m_TimeRequirement;
-	public int m_WinConditions;
-	public int m_ScoreRequirement;
 	
+	/// <summary>
+	/// Only the time requirement is rated (the time row's star goals).
+	/// </summary>
 	public void SetRequirements(float timeRequirement, int winConditions, int scoreRequirement)
 	{
 		m_TimeRequirement = timeRequirement;
-		m_WinConditions = winConditions;
-		m_ScoreRequirement = scoreRequirement;
 	}
 	
 	public void IncrementScore(int points)

@@ -36,7 +36,7 @@ public class SpriteBase : MonoBehaviour
 	/// A sprite that never entered the screen, or one that ignores the screen bounds, is returned
 	/// to its pool after this many seconds outside them.
 	/// </summary>
-	public static float mMaxTimeOutOfBounds = 10.0f;
+	const float mMaxTimeOutOfBounds = 10.0f;
 	
 	private static int mNextIdentity = 0;
 	
@@ -54,8 +54,6 @@ public class SpriteBase : MonoBehaviour
 	
 	public ParticleSpawnManager.Emitters m_DetonationEmitter1 = ParticleSpawnManager.Emitters.None;
 	public ParticleSpawnManager.Emitters m_DetonationEmitter2 = ParticleSpawnManager.Emitters.None;
-	public int m_DetonationParticles = 10;
-	public AudioClip m_AudioClip_Detonate;
 	
 	[HideInInspector]
 	public int m_Health;
@@ -281,13 +279,8 @@ public class SpriteBase : MonoBehaviour
 		ToggleRenderers(false);
 		ToggleEmitters(false);
 		
-		ParticleSpawnManager.SpawnEmitter(m_DetonationEmitter1, m_DetonationParticles, m_Transform.position);
-		ParticleSpawnManager.SpawnEmitter(m_DetonationEmitter2, m_DetonationParticles, m_Transform.position);
-		
-		if(m_AudioClip_Detonate != null && SharedCode.GameOptions.mSoundOn)
-		{
-			AudioSource.PlayClipAtPoint(m_AudioClip_Detonate, m_Transform.position, SharedCode.GameOptions.SoundVolume);
-		}
+		ParticleSpawnManager.SpawnEmitter(m_DetonationEmitter1, 10, m_Transform.position);
+		ParticleSpawnManager.SpawnEmitter(m_DetonationEmitter2, 10, m_Transform.position);
 	}
 	
 	public bool ApplyDamage(int damage)

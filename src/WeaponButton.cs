@@ -99,16 +99,16 @@ public class WeaponButton : MonoBehaviour
 	public static int mDamageBoostPerItem = 1;
 	public static float mTurretBoostPerItem = 0.1f;
 	
-	public static int mNukeDamage = 500;
-	public static int mSpiralBlastDamage = 200;
-	public static int mForceBlastDamage = 100;
+	const int mNukeDamage = 500;
+	const int mSpiralBlastDamage = 200;
+	const int mForceBlastDamage = 100;
 	
 	/// <summary>
 	/// Time.time when the pause menu closed; presses within mIgnoreInputDuration after it are
 	/// ignored, so the closing tap does not fire a weapon.
 	/// </summary>
 	public static float mIgnoreInputStarted;
-	public static float mIgnoreInputDuration = 0.25f;
+	const float mIgnoreInputDuration = 0.25f;
 	/// <summary>
 	/// The HUD area the buttons are laid out in, from its bottom-right corner.
 	/// </summary>
@@ -116,16 +116,12 @@ public class WeaponButton : MonoBehaviour
 	
 	private static WeaponButton[] mWeaponButtons;
 	
-	public TextMesh m_CountText;
-	public string m_CameraTag;
-	
 	[HideInInspector]
 	public WeaponType m_WeaponType = WeaponType.LastEnum;
 	
 	private Transform m_Transform;
 	private MeshRenderer m_MeshRenderer;
 	private AtlasSprite m_AtlasSprite;
-	private Camera m_Camera;
 	
 	public static void CreateArray()
 	{
@@ -143,8 +139,6 @@ public class WeaponButton : MonoBehaviour
 		m_Transform = transform;
 		m_MeshRenderer = GetComponent<MeshRenderer>();
 		m_AtlasSprite = GetComponent<AtlasSprite>();
-		GameObject cameraObject = !string.IsNullOrEmpty(m_CameraTag) ? GameObject.FindGameObjectWithTag(m_CameraTag) : null;
-		m_Camera = cameraObject != null ? cameraObject.GetComponent<Camera>() : Camera.main;
 	}
 	
 	public void UpdateMaterialForType()
@@ -178,8 +172,8 @@ public class WeaponButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shows or hides the type's button for what the player holds, with its count, and lays the
-	/// buttons out again when that changed.
+	/// Shows or hides the type's button for what the player holds, and lays the buttons out again
+	/// when that changed.
 	/// </summary>
 	public static void UpdateWeapon(WeaponType type)
 	{
@@ -189,13 +183,7 @@ public class WeaponButton : MonoBehaviour
 		}
 		
 		WeaponButton button = mWeaponButtons[(int)type];
-		int count = GetUsableCount(type);
-		bool show = count > 0;
-		
-		if(button.m_CountText != null)
-		{
-			button.m_CountText.text = type == WeaponType.Special_GoldShield ? string.Empty : count.ToString();
-		}
+		bool show = GetUsableCount(type) > 0;
 		
 		if(button.gameObject.activeSelf != show)
 		{
@@ -279,12 +267,7 @@ public class WeaponButton : MonoBehaviour
 			return;
 		}
 		
-		if(m_Camera == null)
-		{
-			m_Camera = Camera.main;
-		}
-		
-		if(m_MeshRenderer.bounds.IntersectRay(m_Camera.ScreenPointToRay(screenPoint)))
+		if(m_MeshRenderer.bounds.IntersectRay(Camera.main.ScreenPointToRay(screenPoint)))
 		{
 			Use();
 		}

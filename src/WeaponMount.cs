@@ -19,7 +19,6 @@ public class WeaponMount : MonoBehaviour
 	/// </summary>
 	public static WeaponMount[] mWeaponMounts = new WeaponMount[8];
 	
-	public WeaponMountType m_WeaponMountType;
 	public ProjectileManager m_ProjectileManager;
 	/// <summary>
 	/// Seconds between volleys.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Camera (real screen/viewport/world projection; renders nothing).
+// Stand-in for UnityEngine's Camera (real screen/world projection; renders nothing).
 using System;
 using System.Collections.Generic;
 
@@ -13,17 +13,12 @@ namespace UnityEngine
 		public float depth;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		float m_Aspect = -1f;
-
-		public float aspect { get { return m_Aspect > 0f ? m_Aspect : pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } set { m_Aspect = value; } }
 
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 
 		public static Camera main
 		{
@@ -49,7 +44,8 @@ namespace UnityEngine
 		Vector2 HalfExtents()
 		{
 			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return new Vector2(h * aspect, h);
+			Rect r = pixelRect;
+			return new Vector2(r.height > 0f ? h * r.width / r.height : h, h);
 		}
 
 		Vector3 ViewToWorld(float vx, float vy, float depthZ)
@@ -76,8 +72,6 @@ namespace UnityEngine
 			Vector3 near = ViewToWorld(v.x, v.y, nearClipPlane);
 			return new Ray(near, orthographic ? transform.forward : near - transform.position);
 		}
-		public Vector3 WorldToViewportPoint(Vector3 position) { return WorldToView(position); }
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ViewToWorld(position.x, position.y, position.z); }
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 v = WorldToView(position);

@@ -35,12 +35,10 @@ namespace UnityEngine
 			CheckMouse();
 			Broadcast("Update", true);
 			foreach (Coroutine c in s_Coroutines.ToArray())
-				if (!c.m_Done && !(c.m_Wait is WaitForEndOfFrame) && Ready(c)) Advance(c);
+				if (!c.m_Done && Ready(c)) Advance(c);
 			RunInvokes();
 			Broadcast("LateUpdate", true);
 			Broadcast("OnGUI", true);
-			foreach (Coroutine c in s_Coroutines.ToArray())
-				if (!c.m_Done && c.m_Wait is WaitForEndOfFrame) Advance(c);
 			s_Coroutines.RemoveAll(c => c.m_Done);
 			foreach (KeyValuePair<Object, float> p in s_PendingDestroy.ToArray())
 				if (p.Value <= Time.time) { s_PendingDestroy.Remove(p); if (Object.IsAlive(p.Key)) DestroyNow(p.Key); }
@@ -119,7 +117,7 @@ namespace UnityEngine
 		static void Message(MonoBehaviour mb, string name, object arg, bool hasArg)
 		{
 			IEnumerator e = CallMethod(mb, name, arg, hasArg) as IEnumerator;
-			if (e != null) StartCoroutine(mb, e, null);
+			if (e != null) StartCoroutine(mb, e);
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
@@ -431,7 +429,7 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(i => i.m_Cancelled);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!mb.m_GameObject.activeInHierarchy)
@@ -439,7 +437,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Owner = mb, m_Routine = routine, m_MethodName = methodName };
+			Coroutine c = new Coroutine { m_Owner = mb, m_Routine = routine };
 			s_Coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -474,7 +472,7 @@ namespace UnityEngine
 			c.m_ResumeFrame = Time.frameCount + 1;
 			c.m_Wait = y;
 			if (y is WaitForSeconds) c.m_ResumeTime = Time.time + ((WaitForSeconds)y).m_Seconds;
-			else if (y is IEnumerator) c.m_Wait = StartCoroutine(c.m_Owner, (IEnumerator)y, null);
+			else if (y is IEnumerator) c.m_Wait = StartCoroutine(c.m_Owner, (IEnumerator)y);
 		}
 
 		static void CheckTriggers()

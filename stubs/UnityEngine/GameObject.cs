@@ -46,7 +46,6 @@ namespace UnityEngine
 			Engine.ChangeActivity(this, () => { foreach (Transform t in m_Transform.GetComponentsInChildren<Transform>(true)) t.m_GameObject.m_ActiveSelf = state; });
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }

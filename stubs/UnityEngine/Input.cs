@@ -6,7 +6,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly bool[] s_Buttons = new bool[3], s_PrevButtons = new bool[3], s_ButtonsDown = new bool[3], s_ButtonsUp = new bool[3];
-		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static Touch[] s_Touches = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
@@ -23,11 +23,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return s_ButtonsDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp[button]; }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		internal static void NextFrame()
@@ -38,10 +35,6 @@ namespace UnityEngine
 				s_ButtonsUp[i] = !s_Buttons[i] && s_PrevButtons[i];
 				s_PrevButtons[i] = s_Buttons[i];
 			}
-			s_KeysDown.Clear(); s_KeysUp.Clear();
-			foreach (KeyCode k in s_Keys) if (!s_PrevKeys.Contains(k)) s_KeysDown.Add(k);
-			foreach (KeyCode k in s_PrevKeys) if (!s_Keys.Contains(k)) s_KeysUp.Add(k);
-			s_PrevKeys.Clear(); s_PrevKeys.UnionWith(s_Keys);
 		}
 
 		// typed text lasts one frame
@@ -50,7 +43,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			for (int i = 0; i < 3; i++) s_Buttons[i] = s_PrevButtons[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
-			s_Keys.Clear(); s_PrevKeys.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear();
+			s_Keys.Clear();
 			s_Touches = new Touch[0];
 			mousePosition = acceleration = Vector3.zero;
 			inputString = "";
@@ -63,7 +56,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public float deltaTime { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

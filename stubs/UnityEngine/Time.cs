@@ -6,12 +6,11 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
 		}
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		{
 			time = deltaTime = 0f;
 			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 }

@@ -6,7 +6,8 @@ using SpaceCommando.Framework;
 
 /// <summary>
 /// The rules a mission rests on, in the start's mission scene as a prototype level (nothing spawns)
-/// driven frame by frame: hits and kills, the shield, lives and game over, star ratings.
+/// driven frame by frame: hits and kills, the shield, lives and game over, star ratings, the
+/// mission data and an enemy weapon's volleys.
 /// </summary>
 public class MissionRulesTests : IDisposable
 {
@@ -16,7 +17,9 @@ public class MissionRulesTests : IDisposable
 	public MissionRulesTests()
 	{
 		m_Dir = TestScene.Open();
-		MissionScene.OpenPrototype();
+		// Made a designer's prototype level before it starts: nothing spawns, no briefing shows.
+		MissionScene.Open(MissionMap.Missions.Mission1, SaveSlots.Difficulty.Easy);
+		LevelManager.mSelf.m_IsPrototypeLevel = true;
 		
 		// What the mission's start would do: the ship launches and play begins.
 		PlayerShip.mSelf.m_SpriteBase.Spawn();
@@ -30,10 +33,11 @@ public class MissionRulesTests : IDisposable
 		SpriteBase.ResetStatic();
 	}
 	
-	static GameObject Inactive(string name, Transform parent)
+	static GameObject Inactive(string name, string layer, Transform parent)
 	{
 		GameObject g = new GameObject(name);
 		g.SetActive(false);
+		g.layer = LayerMask.NameToLayer(layer);
 		g.transform.parent = parent;
 		return g;
 	}
@@ -43,8 +47,7 @@ public class MissionRulesTests : IDisposable
 	/// </summary>
 	static SpriteBase Sprite(string layer, Vector3 position, int health, int damage, int points, bool projectile)
 	{
-		GameObject g = Inactive(layer, null);
-		g.layer = LayerMask.NameToLayer(layer);
+		GameObject g = Inactive(layer, layer, null);
 		g.transform.position = position;
 		g.AddComponent<SphereCollider>().isTrigger = true;
 		SpriteBase sprite = g.AddComponent<SpriteBase>();
@@ -214,23 +217,81 @@ public class MissionRulesTests : IDisposable
 	}
 	
 	[Fact]
-	public void TheEquippedCannonFiresWhileTheScreenIsHeldAndItsShotsKill()
+	public void EveryMissionHasASpawnListItsKindRunsToTheEnd()
 	{
-		// The ship's cannon mount fires its pool of universal projectiles once a cannon is fitted.
-		LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard] = 1;
-		LevelManager.UpdateWeaponMods();
-		SpriteBase enemy = Sprite("Enemy", new Vector3(5f, 0f, 0f), 30, 10, 20, false);
+		foreach (MissionMap.Missions mission in Enum.GetValues(typeof(MissionMap.Missions)))
+		{
+			MissionSpawnManager.SpawnTrigger[] triggers = MissionSpawnManager.GetSpawnTriggersForMission(mission);
+			Assert.NotEmpty(triggers);
+	
+			if (MissionSpawnManager.GetMissionType(mission) != MissionSpawnManager.MissionType.HenchmenBattle)
+			{
+				// Boss and sequence scenes build no enemy managers for a trigger to spawn from.
+				Assert.All(triggers, t => Assert.Equal(MissionSpawnManager.TriggerType.Pause, t.m_TriggerType));
+				continue;
+			}
+	
+			// LevelManager saves the checkpoint at the first and ends the mission at the second;
+			// waves after the last one would be dropped by the shuffle.
+			Assert.Equal(2, Array.FindAll(triggers, t => t.m_EndCheckpoint).Length);
+			Assert.True(triggers[triggers.Length - 1].m_EndCheckpoint, mission.ToString());
+			Assert.Equal(MissionSpawnManager.TriggerType.Sequential, triggers[triggers.Length - 1].m_TriggerType);
+			Assert.True(MissionSpawnManager.GetMinimumMissionDuration(mission) > 0f, mission.ToString());
+			Assert.True(MissionSpawnManager.GetTotalEnemies(mission) > 0, mission.ToString());
+		}
+	}
+	
+	[Fact]
+	public void AnEnemyWeaponFiresOneVolleyPerDelayAndStopsWithItsShip()
+	{
+		GameObject shot = Inactive("Shot", "EnemyWeapon", null);
+		shot.AddComponent<SphereCollider>().isTrigger = true;
+		shot.AddComponent<SpriteBase>();
+		shot.AddComponent<Projectile>();
+		Resources.Register("Shots/TestShot", shot);
+	
+		GameObject ship = Inactive("Enemy", "Enemy", null);
+		ship.AddComponent<SpriteBase>();
+		ship.AddComponent<EnemyShip>();
+		EnemyPrimaryWeaponController weapon = ship.AddComponent<EnemyPrimaryWeaponController>();
+		weapon.m_FireAutomatically = false;
+		weapon.m_ShotsPerVolley = 3;
+		weapon.m_ShotGap = 0.1f;
+		weapon.m_FireDelay = 2f;
+		GameObject gun = Inactive("Gun", "Enemy", ship.transform);
+		ProjectileManager projectiles = gun.AddComponent<ProjectileManager>();
+		projectiles.m_ProjectilePrefab = shot.GetComponent<Projectile>();
+		projectiles.m_TotalWeapons = 10;
+		// No velocity: shots stay where they are fired, and counted.
+		gun.SetActive(true);
+		ship.SetActive(true);
+		EnemyShip enemy = ship.GetComponent<EnemyShip>();
+		// Held still, so it cannot fly off the screen and back into its pool.
+		enemy.Spawn(new Vector3(3f, 0f, 0f), 0f, Vector3.zero);
+		Step(1);
+	
+		// Called every frame, as EnemyOrbit does while it circles the player.
+		float start = LevelManager.mSceneInfo.m_Time;
+		float delay = EnemyShip.OffsetWeaponDelaysforDifficulty(2f);
+		enemy.FirePrimaryWeapons();
+		Assert.Equal(1, 10 - projectiles.CountProjectilesAvailable());
+		Assert.Equal(2, weapon.InvokedShotsPending);
+		for (float time = Frame; time < delay - Frame; time += Frame)
+		{
+			Step(1);
+			LevelManager.mSceneInfo.m_Time = start + time;
+			enemy.FirePrimaryWeapons();
+		}
+		Assert.Equal(3, 10 - projectiles.CountProjectilesAvailable());
+		Assert.Equal(0, weapon.InvokedShotsPending);
+	
+		// The next volley starts; its queued shots die with the ship.
+		LevelManager.mSceneInfo.m_Time = start + delay;
+		enemy.FirePrimaryWeapons();
+		Assert.Equal(4, 10 - projectiles.CountProjectilesAvailable());
+		enemy.m_SpriteBase.Kill();
 		Step(30);
-		Assert.Equal(0, LevelManager.mSceneInfo.m_ShotsFired);
-		
-		Input.mousePosition = Camera.main.WorldToScreenPoint(PlayerShip.mSelf.m_Transform.position);
-		Input.SetMouseButton(0, true);
-		Step(120);
-		Input.SetMouseButton(0, false);
-		
-		Assert.True(LevelManager.mSceneInfo.m_ShotsFired >= 3);
-		Assert.True(enemy.m_Available);
-		Assert.Equal(20, LevelManager.mSceneInfo.m_Score);
-		Assert.Equal(1, LevelManager.mSceneInfo.m_EnemiesKilled);
+		Assert.Equal(0, weapon.InvokedShotsPending);
+		Assert.Equal(4, 10 - projectiles.CountProjectilesAvailable());
 	}
 }

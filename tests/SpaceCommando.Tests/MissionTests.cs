@@ -101,6 +101,7 @@ public class MissionTests : IDisposable
 
 		Assert.True(LevelManager.mSelf.m_AllBossesKilled);
 		Assert.True(MissionSpawnManager.mSelf.m_BossManager.AreAllShipsAvailable());
+		Assert.All(MissionSpawnManager.mSelf.m_BossManager.m_EnemyBossShips[0].m_EnemyShipChildren, gun => Assert.True(gun.m_SpriteBase.m_Available));
 		Assert.True(LevelManager.mSceneInfo.m_PickupsSpawned > 0);
 		AssertSummarySaved(MissionMap.Missions.Mission6, 2);
 	}
