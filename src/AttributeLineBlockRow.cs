@@ -39,48 +39,24 @@ public class AttributeLineBlockRow : AttributeLine
 	/// <summary>
 	/// Points spent on this row, kept in the player info field of its attribute.
 	/// </summary>
-	int Assigned
+	ref int Assigned
 	{
 		get
 		{
 			switch (m_AttributeType)
 			{
 				case AttributeType.Armor:
-					return LevelManager.mPlayerInfo.m_AdditionalArmorBlocks;
+					return ref LevelManager.mPlayerInfo.m_AdditionalArmorBlocks;
 				case AttributeType.Health:
-					return LevelManager.mPlayerInfo.m_AdditionalHealthBlocks;
+					return ref LevelManager.mPlayerInfo.m_AdditionalHealthBlocks;
 				case AttributeType.Barter:
-					return LevelManager.mPlayerInfo.m_AdditionalBarter;
+					return ref LevelManager.mPlayerInfo.m_AdditionalBarter;
 				case AttributeType.Fortune:
-					return LevelManager.mPlayerInfo.m_AdditionalFortune;
+					return ref LevelManager.mPlayerInfo.m_AdditionalFortune;
 				case AttributeType.Gunners:
-					return LevelManager.mPlayerInfo.m_AdditionalGunnerDuration;
+					return ref LevelManager.mPlayerInfo.m_AdditionalGunnerDuration;
 				default:
-					return LevelManager.mPlayerInfo.m_AdditionalShieldDuration;
-			}
-		}
-		set
-		{
-			switch (m_AttributeType)
-			{
-				case AttributeType.Armor:
-					LevelManager.mPlayerInfo.m_AdditionalArmorBlocks = value;
-					break;
-				case AttributeType.Health:
-					LevelManager.mPlayerInfo.m_AdditionalHealthBlocks = value;
-					break;
-				case AttributeType.Barter:
-					LevelManager.mPlayerInfo.m_AdditionalBarter = value;
-					break;
-				case AttributeType.Fortune:
-					LevelManager.mPlayerInfo.m_AdditionalFortune = value;
-					break;
-				case AttributeType.Gunners:
-					LevelManager.mPlayerInfo.m_AdditionalGunnerDuration = value;
-					break;
-				default:
-					LevelManager.mPlayerInfo.m_AdditionalShieldDuration = value;
-					break;
+					return ref LevelManager.mPlayerInfo.m_AdditionalShieldDuration;
 			}
 		}
 	}
