@@ -39,9 +39,8 @@ public static class MissionScene
 	}
 
 	/// <summary>
-	/// What the profile and save-slot screens store for a pilot who starts slot 1. One past the
-	/// tutorial has what its lesson ends with: the standard cannon and missile of its crates fitted
-	/// to weapon set 1 on the equip screen (the tutorial itself saves nothing).
+	/// What the profile and save-slot screens store for a pilot who starts a new game; one past the
+	/// tutorial has it marked flown.
 	/// </summary>
 	static void Reset(SaveSlots.Difficulty difficulty, bool tutorialDone)
 	{
@@ -57,19 +56,12 @@ public static class MissionScene
 		XmlDocument doc = Profiles.LoadDocument();
 		XmlElement profile = doc.CreateElement("Profile");
 		profile.SetAttribute("name", Profiles.mCurrentProfile = "Pilot");
-		((XmlElement)profile.AppendChild(doc.CreateElement("SaveSlot"))).SetAttribute("id", SaveSlots.mCurrentSaveSlotID = "1");
 		doc.DocumentElement.AppendChild(profile);
 		Profiles.SaveDocument(doc);
-		SaveSlots.mCurrentDifficulty = difficulty;
 		MissionSpawnManager.mCurrentMission = MissionMap.Missions.Mission1;
-		SharedCode.PlayerInfo player = LevelManager.mPlayerInfo = new SharedCode.PlayerInfo();
+		SaveSlots.CreateSaveSlot(difficulty);
 		if (tutorialDone)
-		{
 			SharedCode.PlayerInfo.SaveTutorialComplete();
-			player.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard]++;
-			player.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Missile_Standard]++;
-		}
-		player.Save(false);
 	}
 
 	static void LoadLevel(string level)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +15,7 @@ public static class Program
 	{
 		MissionMap.Missions mission;
 		SaveSlots.Difficulty difficulty = SaveSlots.Difficulty.Easy;
-		if (args.Length < 1 || !Enum.TryParse(args[0], out mission) || mission == MissionMap.Missions.TheEnd || (args.Length > 1 && !Enum.TryParse(args[1], true, out difficulty)))
+		if (args.Length < 1 || !Named(args[0], out mission) || mission == MissionMap.Missions.TheEnd || (args.Length > 1 && !Named(args[1], out difficulty)))
 		{
 			Console.WriteLine("usage: dotnet run --project example -- Mission1..Mission48 [" + string.Join("|", Enum.GetNames(typeof(SaveSlots.Difficulty))) + "]");
 			return 1;
@@ -60,6 +61,13 @@ public static class Program
 		{
 			Directory.Delete(prefs, true);
 		}
+	}
+
+	/// <summary>A name of the enum, in any case; Enum.TryParse alone would also take numbers.</summary>
+	static bool Named<T>(string text, out T value) where T : struct
+	{
+		value = default(T);
+		return Enum.GetNames(typeof(T)).Contains(text, StringComparer.OrdinalIgnoreCase) && Enum.TryParse(text, true, out value);
 	}
 
 	static void Watch(SpriteBase sprite)

@@ -333,6 +333,7 @@ public class PlayerShip : MonoBehaviour
 	#region Spawn and loss
 	void m_SpriteBase_OnSpriteSpawn(SpriteBase sender)
 	{
+		m_Transform.position = m_StartPosition;
 		m_IsAlive = true;
 		m_RespawnTime = 0;
 		m_IgnoreInputUntil = 0;
@@ -389,7 +390,6 @@ public class PlayerShip : MonoBehaviour
 			if(m_RespawnTime > 0 && time >= m_RespawnTime && LevelManager.mSelf.m_GameState == LevelManager.GameState.Playing)
 			{
 				m_RespawnTime = 0;
-				m_Transform.position = m_StartPosition;
 				m_SpriteBase.Spawn();
 			}
 			return;

@@ -168,24 +168,7 @@ public class SaveSlots : MonoBehaviour
 	{
 		if (createNew)
 		{
-			XmlDocument doc = Profiles.LoadDocument();
-			XmlNode profile = Profiles.GetProfileNode(doc, Profiles.mCurrentProfile);
-
-			// The new slot's id is one past the highest in use.
-			int id = 0;
-			foreach (XmlNode slot in profile.SelectNodes("SaveSlot"))
-				id = Mathf.Max(id, SharedCode.ParseInt(SharedCode.GetAttributeValue(slot, "id")));
-			id++;
-
-			XmlElement newSlot = doc.CreateElement("SaveSlot");
-			newSlot.SetAttribute("id", id.ToString());
-			profile.AppendChild(newSlot);
-			Profiles.SaveDocument(doc);
-
-			mCurrentSaveSlotID = id.ToString();
-			mCurrentDifficulty = selectedDifficulty;
-			LevelManager.mPlayerInfo = new SharedCode.PlayerInfo();
-			LevelManager.mPlayerInfo.Save(false);
+			CreateSaveSlot(selectedDifficulty);
 
 			// A profile that has not been through the tutorial starts there (see
 			// PlayerInfo.SaveTutorialComplete); it leaves for the mission map.
@@ -204,6 +187,35 @@ public class SaveSlots : MonoBehaviour
 			SharedCode.PlayerInfo.ResetToNewDifficulty(selectedDifficulty);
 			LoadSaveSlots();
 		}
+	}
+
+	/// <summary>
+	/// Adds a slot to the current profile and makes it current, with a new game at the difficulty:
+	/// the standard cannon and missile that the tutorial's crates hand out, fitted to weapon set 1
+	/// as its equip lesson does (the tutorial itself saves nothing).
+	/// </summary>
+	public static void CreateSaveSlot(Difficulty difficulty)
+	{
+		XmlDocument doc = Profiles.LoadDocument();
+		XmlNode profile = Profiles.GetProfileNode(doc, Profiles.mCurrentProfile);
+
+		// The new slot's id is one past the highest in use.
+		int id = 0;
+		foreach (XmlNode slot in profile.SelectNodes("SaveSlot"))
+			id = Mathf.Max(id, SharedCode.ParseInt(SharedCode.GetAttributeValue(slot, "id")));
+		id++;
+
+		XmlElement newSlot = doc.CreateElement("SaveSlot");
+		newSlot.SetAttribute("id", id.ToString());
+		profile.AppendChild(newSlot);
+		Profiles.SaveDocument(doc);
+
+		mCurrentSaveSlotID = id.ToString();
+		mCurrentDifficulty = difficulty;
+		LevelManager.mPlayerInfo = new SharedCode.PlayerInfo();
+		LevelManager.mPlayerInfo.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard] = 1;
+		LevelManager.mPlayerInfo.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Missile_Standard] = 1;
+		LevelManager.mPlayerInfo.Save(false);
 	}
 
 	void DifficultySelectionBar_OnDifficultySelectionCancelled(object sender)

@@ -234,9 +234,12 @@ public class MissionTests : IDisposable
 	public void AMissionBegunAgainGivesTheShipItsControlsAndGunsAtOnce()
 	{
 		// Late in a mission the player fires, pauses and plays on (Done holds the ship still a
-		// moment), then restarts from the menu: the clock starts again from nothing.
+		// moment), then restarts from the menu: the clock starts again from nothing and the ship
+		// is back at its start spot. The new slot's weapons are the save-slot screen's own.
 		OpenWithMenu();
+		Vector3 spot = PlayerShip.mSelf.m_Transform.position;
 		MissionScene.Play(Cap, () => LevelManager.mSceneInfo.m_Time > 20f);
+		Assert.NotEqual(spot, PlayerShip.mSelf.m_Transform.position);
 		MissionScene.Press(PauseButton.mSelf.m_Clickable3DObject);
 		MissionScene.Press(InventoryHUD_BG.mSelf.m_Done);
 		MissionScene.Press(PauseButton.mSelf.m_Clickable3DObject);
@@ -246,6 +249,7 @@ public class MissionTests : IDisposable
 		Assert.Equal(0, LevelManager.mSceneInfo.m_ShotsFired);
 
 		Vector3 start = PlayerShip.mSelf.m_Transform.position;
+		Assert.Equal(spot, start);
 		Input.mousePosition = Camera.main.WorldToScreenPoint(start + new Vector3(0f, 2f, 0f));
 		Input.SetMouseButton(0, true);
 		Step(15);
@@ -329,12 +333,15 @@ public class MissionTests : IDisposable
 			Step(45);
 		}
 
-		// The last Ok leaves for the map with the tutorial marked flown; the slot keeps nothing of it.
+		// The last Ok leaves for the map with the tutorial marked flown; the slot keeps the new
+		// game's cannon and missile fitted, and nothing of the tutorial's.
 		Step(90);
 		Assert.Equal("MissionMap", Application.loadedLevelName);
 		Assert.Equal("1", Profiles.GetProfileAttribute("TutorialComplete", "0"));
 		SharedCode.PlayerInfo saved = new SharedCode.PlayerInfo();
 		saved.Load();
-		Assert.Equal(0, saved.m_WeaponModifiers[0, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard]);
+		Assert.Equal(1, saved.m_WeaponModifiers[0, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard]);
+		Assert.Equal(1, saved.m_WeaponModifiers[0, (int)WeaponButton.WeaponType.Warhead_Missile_Standard]);
+		Assert.Equal(0, saved.m_WeaponModifiers[0, (int)WeaponButton.WeaponType.Useable_SpiralBlast] + saved.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_SpiralBlast]);
 	}
 }
