@@ -110,7 +110,7 @@ public class InputField : MonoBehaviour
 			// Return Pressed
 			else if (c == '\n' || c == '\r')
 			{
-				SendComplete(m_InputTarget.text);
+				SendComplete(m_Value);
 				Hide();
 			}
 			// Ignore the chracters in the array, and avoid going over the max characer count.

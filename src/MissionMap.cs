@@ -53,7 +53,7 @@ public class MissionMap : MonoBehaviour
 	[HideInInspector]
 	public int m_CurrentStarCount;
 
-	// set by the inventory as it closes over the map
+	// set by the inventory as it closes over the map; the map's buttons and anchors wait for it
 	[HideInInspector]
 	public float m_IgnoreInputUntil;
 
@@ -186,6 +186,9 @@ public class MissionMap : MonoBehaviour
 	/// </summary>
 	void m_ButtonStart_OnMouseUp(object sender, int fingerID)
 	{
+		if (Time.time < m_IgnoreInputUntil)
+			return;
+
 		MissionAnchor anchor = MissionAnchor.mMissionAnchors[(int)mSelectedMission];
 		if (anchor.Locked)
 		{
@@ -211,6 +214,9 @@ public class MissionMap : MonoBehaviour
 
 	void m_ButtonShipConfig_OnMouseUp(object sender, int fingerID)
 	{
+		if (Time.time < m_IgnoreInputUntil)
+			return;
+
 		// The shop hides the map and shows it again when closed.
 		InventoryHUD_BG.mSelf.Show(InventoryHUD_BG.MenuSource.MissionMap);
 		gameObject.SetActive(false);
@@ -218,6 +224,9 @@ public class MissionMap : MonoBehaviour
 
 	void m_ButtonBack_OnMouseUp(object sender, int fingerID)
 	{
+		if (Time.time < m_IgnoreInputUntil)
+			return;
+
 		ScreenFade.mSelf.StartFadeOut("Splash", 1f);
 	}
 

@@ -262,21 +262,18 @@ public class ScreenDeviceData : MonoBehaviour
     {
         try
         {
-            // Empty input means clear. Rows are not destroyed before a non-empty reload, so a
-            // refresh instantiates new rows on top of the old ones.
-            if (string.IsNullOrEmpty(xml))
+            // The rows shown go first; empty input leaves the list clear.
+            if (m_DeviceDataRows != null && m_DeviceDataRows.Length > 0)
             {
-                if (m_DeviceDataRows != null && m_DeviceDataRows.Length > 0)
+                for (int i = 0; i < m_DeviceDataRows.Length; i++)
                 {
-                    for (int i = 0; i < m_DeviceDataRows.Length; i++)
-                    {
-                        DestroyObject(m_DeviceDataRows[i].gameObject);
-                    }
-
-                    m_DeviceDataRows = null;
+                    DestroyObject(m_DeviceDataRows[i].gameObject);
                 }
+
+                m_DeviceDataRows = null;
             }
-            else
+
+            if (!string.IsNullOrEmpty(xml))
             {
                 XmlDocument doc = new XmlDocument();
                 // A null resolver stops external entities or DTDs in the server response from

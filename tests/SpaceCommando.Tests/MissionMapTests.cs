@@ -276,6 +276,12 @@ public class MissionMapTests : IDisposable
 		Assert.True(MissionMap.mSelf.gameObject.activeSelf);
 		Assert.False(InventoryHUD_BG.mSelf.gameObject.activeSelf);
 		Assert.Equal("Mission 1", MissionMapDetailsBox.mSelf.m_Title.m_Text);
+
+		// for a second after, the map takes no press: no mission is chosen or started
+		TestScene.Click(AnchorOf(MissionMap.Missions.Mission2).GetComponent<Clickable3DObject>());
+		TestScene.Click(TestScene.Find("Start Mission"));
+		Assert.Equal(MissionMap.Missions.Mission1, MissionMap.mSelectedMission);
+		Assert.Equal(ScreenFade.FadeState.None, ScreenFade.mSelf.CurrentState);
 		Assert.Equal(1234.ToString("C0"), MissionMap.mSelf.m_GoldCaption.text);
 		TestScene.Run(1f);
 		Assert.Contains("Gold=\"1234\"", PlayerPrefs.GetString(SaveSlots.CurrentSaveKey));

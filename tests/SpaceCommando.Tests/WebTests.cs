@@ -81,6 +81,7 @@ public class WebTests : IDisposable
 		d.m_GamertagButton = Button(t, x, 2f); d.m_PasswordButton = Button(t, x, 1f);
 		d.m_BackButton = Button(t, x, 0f); d.m_OkButton = Button(t, x, -1f); d.m_JoinButton = Button(t, x, -2f);
 		d.m_GamertagField = Field(d.m_GamertagButton); d.m_PasswordField = Field(d.m_PasswordButton);
+		d.m_PasswordField.m_IsPassword = true;
 		d.m_Heading = Text(t); d.m_Description = Text(t);
 		d.m_ErrorMessage = Error(t, x); d.m_CameraTag = "";
 	}
@@ -159,8 +160,10 @@ public class WebTests : IDisposable
 		Assert.True(s.m_ErrorMessage.gameObject.activeSelf);
 		Assert.Equal("The member name or password is incorrect.", s.m_ErrorMessage.m_Caption.text);
 
+		// Return completes the typed password; the field shows its mask
 		Click(s.m_ErrorMessage.m_ButtonOk);
 		Type(s.m_PasswordButton, "secret");
+		Assert.Equal("******", s.m_PasswordButton.m_Text.text);
 		Click(s.m_OkButton);
 		Step();
 		Assert.Equal("1", Profiles.GetRootAttribute("UserID", "0"));
@@ -231,6 +234,11 @@ public class WebTests : IDisposable
 			new[] { "Data", "<SaveData><Pref Key=\"Profiles\" Value=\"&lt;Profiles&gt;&lt;Profile name=&quot;Ace&quot; /&gt;&lt;/Profiles&gt;\" /></SaveData>" } })
 			old.SetAttribute(a[0], a[1]);
 		data.DocumentElement["Devices"].AppendChild(old);
+		// and another member has a device of his own
+		XmlElement ace = (XmlElement)data.DocumentElement["Members"].AppendChild(data.CreateElement("Member"));
+		ace.SetAttribute("ID", "2"); ace.SetAttribute("Name", "ace"); ace.SetAttribute("Password", "wing");
+		XmlElement tablet = (XmlElement)data.DocumentElement["Devices"].AppendChild(old.CloneNode(false));
+		tablet.SetAttribute("IDMemberDevice", "2"); tablet.SetAttribute("IDMember", "2"); tablet.SetAttribute("DeviceID", "tab"); tablet.SetAttribute("DeviceModel", "Ace Tablet");
 		data.Save(m_DataFile);
 		DataServer.Stop();
 		DataServer.Start(m_Prefix, m_DataFile);
@@ -254,6 +262,7 @@ public class WebTests : IDisposable
 		Click(s.m_Button_RegisterDevice);
 		Step();
 		Step();
+		Assert.Equal(2, Rows().Length);
 		DeviceDataRow thisDevice = Rows().Single(r => r.m_DeviceModel.text == "Stand-in Device (this device)");
 		Assert.True(thisDevice.m_Button_Restore.gameObject.activeSelf);
 		Assert.Contains("SaveSlot_Bob_1", File.ReadAllText(m_DataFile));
@@ -263,6 +272,17 @@ public class WebTests : IDisposable
 		Step();
 		Assert.Equal("The save data has been restored.", s.m_RestoreStatus.text);
 		Assert.Equal("<Profiles><Profile name=\"Ace\" /></Profiles>", PlayerPrefs.GetString("Profiles"));
+
+		// signed out the list is empty; the next member sees only his own devices
+		Click(s.m_Button_SignIn);
+		Assert.Empty(Rows());
+		Click(s.m_Button_SignIn);
+		Type(dialog.m_GamertagButton, "ace");
+		Type(dialog.m_PasswordButton, "wing");
+		Click(dialog.m_OkButton);
+		Step();
+		Step();
+		Assert.Equal(new[] { "Ace Tablet" }, Rows().Select(r => r.m_DeviceModel.text).ToArray());
 	}
 
 	static DeviceDataRow[] Rows()
