@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The smaller screens: options, controls and graphics quality; the advanced ranks offer; the
-/// credits with their offer to advance the difficulty.
+/// credits with their offer to advance the difficulty; the immediate-mode game menu.
 /// </summary>
 public class MenusTests : IDisposable
 {
@@ -159,6 +159,28 @@ public class MenusTests : IDisposable
 		button.enabled = false;
 		TestScene.Click(button);
 		Assert.Equal("pressed3 pressed4 up4 ", heard);
+	}
+
+	[Fact]
+	public void GameMenuRaisesThePressedCaptionUnlessItsInputIsDisabled()
+	{
+		GameMenu menu = new GameObject("GameMenu").AddComponent<GameMenu>();
+		menu.m_ButtonCaptions = new[] { "Resume", "Quit" };
+		string heard = string.Empty;
+		menu.ButtonClicked += (sender, caption) => heard += caption + " ";
+
+		// the second of two buttons sits 35 below the screen's centre (GUI space runs down); a
+		// press there raises its caption once, and again with the input disabled raises nothing
+		Input.mousePosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f - 35f, 0f);
+		for (int i = 0; i < 2; i++)
+		{
+			Input.SetMouseButton(0, true);
+			TestScene.Step();
+			Input.SetMouseButton(0, false);
+			TestScene.Step();
+			Assert.Equal("Quit ", heard);
+			menu.m_DisableInput = true;
+		}
 	}
 
 	static void Touch(int finger, Vector3 position, TouchPhase phase)

@@ -85,8 +85,13 @@ public class ProfilesTests : IDisposable
 	static void CreateProfile(string name)
 	{
 		TestScene.Click(TestScene.Find("New Profile"));
-		// what the on-screen keyboard hands over
-		InputScreen.mSelf.Value = name;
+		// typed on the on-screen keyboard that the text field opens
+		TestScene.Click(InputScreen.mSelf.m_TextInput);
+		TouchScreenKeyboard keyboard = TouchScreenKeyboard.current;
+		keyboard.text = name;
+		keyboard.done = true;
+		keyboard.active = false;
+		TestScene.Step();
 		TestScene.Click(TestScene.Find("Create"));
 	}
 
