@@ -309,7 +309,7 @@ public class MissionAnchor : MonoBehaviour {
 
 	void m_Clickable3DObject_OnMouseUp (object sender, int fingerID){
 		// Clicks are ignored while the help dialog is open, or while the map ignores its input.
-		if( !HelpDialog.mSelf.gameObject.activeInHierarchy && Time.time >= MissionMap.mSelf.m_IgnoreInputUntil ) {
+		if( !HelpDialog.mSelf.gameObject.activeInHierarchy && !MissionMap.mSelf.IgnoringInput ) {
 			for(int i = 0; i < MissionAnchor.mMissionAnchors.Length; i++){
 				MissionAnchor.mMissionAnchors[i].Selected = MissionAnchor.mMissionAnchors[i].m_Identity == m_Identity;
 				

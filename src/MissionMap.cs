@@ -53,13 +53,21 @@ public class MissionMap : MonoBehaviour
 	[HideInInspector]
 	public int m_CurrentStarCount;
 
-	// set by the inventory as it closes over the map; the map's buttons and anchors wait for it
+	// set by the inventory as it closes over the map
 	[HideInInspector]
 	public float m_IgnoreInputUntil;
 
 	bool m_Initialized;
 	bool m_AutoCentering;
 	Vector3 m_AutoCenterTarget;
+
+	/// <summary>
+	/// True until m_IgnoreInputUntil: the map's buttons and anchors take no press.
+	/// </summary>
+	public bool IgnoringInput
+	{
+		get { return Time.time < m_IgnoreInputUntil; }
+	}
 
 	public bool AutoCentering
 	{
@@ -186,7 +194,7 @@ public class MissionMap : MonoBehaviour
 	/// </summary>
 	void m_ButtonStart_OnMouseUp(object sender, int fingerID)
 	{
-		if (Time.time < m_IgnoreInputUntil)
+		if (IgnoringInput)
 			return;
 
 		MissionAnchor anchor = MissionAnchor.mMissionAnchors[(int)mSelectedMission];
@@ -214,7 +222,7 @@ public class MissionMap : MonoBehaviour
 
 	void m_ButtonShipConfig_OnMouseUp(object sender, int fingerID)
 	{
-		if (Time.time < m_IgnoreInputUntil)
+		if (IgnoringInput)
 			return;
 
 		// The shop hides the map and shows it again when closed.
@@ -224,7 +232,7 @@ public class MissionMap : MonoBehaviour
 
 	void m_ButtonBack_OnMouseUp(object sender, int fingerID)
 	{
-		if (Time.time < m_IgnoreInputUntil)
+		if (IgnoringInput)
 			return;
 
 		ScreenFade.mSelf.StartFadeOut("Splash", 1f);
