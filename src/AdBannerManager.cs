@@ -17,6 +17,10 @@ public class AdBannerManager : MonoBehaviour
         {
             DontDestroyOnLoad(this);            
             m_BannerState = BannerState.Completed;
+            AdMobAndroidManager.interstitialReceivedAdEvent += AdMobAndroidManager_interstitialReceivedAdEvent;
+            AdMobAndroidManager.interstitialFailedToReceiveAdEvent += AdMobAndroidManager_interstitialFailedToReceiveAdEvent;
+            AdMobAndroidManager.interstitialPresentingScreenEvent += AdMobAndroidManager_interstitialPresentingScreenEvent;
+            AdMobAndroidManager.interstitialDismissingScreenEvent += AdMobAndroidManager_interstitialDismissingScreenEvent;
         }
     }
 
@@ -48,6 +52,10 @@ public class AdBannerManager : MonoBehaviour
     void OnDestroy()
     {
         mSelf = null;
+        AdMobAndroidManager.interstitialReceivedAdEvent -= AdMobAndroidManager_interstitialReceivedAdEvent;
+        AdMobAndroidManager.interstitialFailedToReceiveAdEvent -= AdMobAndroidManager_interstitialFailedToReceiveAdEvent;
+        AdMobAndroidManager.interstitialPresentingScreenEvent -= AdMobAndroidManager_interstitialPresentingScreenEvent;
+        AdMobAndroidManager.interstitialDismissingScreenEvent -= AdMobAndroidManager_interstitialDismissingScreenEvent;
     }
 
     public bool IntersistialSupported

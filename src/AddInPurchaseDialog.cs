@@ -187,7 +187,11 @@ public class AddInPurchaseDialog : MonoBehaviour
                 lineLength = 0;
 
                 if (!words[i].Contains("\n"))
+                {
                     orgCaption += "\n";
+                    // The word opening the new line counts toward it.
+                    lineLength = words[i].Length;
+                }
             }
 
             orgCaption += words[i] + " ";

@@ -633,7 +633,8 @@ public class AddInsWindow : MonoBehaviour
                 if (count >= charLimit)
                 {
                     details += "\n";
-                    count = 0;
+                    // The word moved onto the new line counts toward it.
+                    count = words[i].Length + 1;
                 }
                 details += words[i] + " ";
             }

@@ -19,6 +19,8 @@ public class AnimatePosition : MonoBehaviour
     void Awake()
     {
         m_Transform = transform;
+        // Recorded before the first OnEnable, which puts the object back here.
+        SetInitPosition();
     }
 
     void Start()
@@ -29,22 +31,18 @@ public class AnimatePosition : MonoBehaviour
     public void SetInitPosition()
     {
         m_InitPosition = m_Transform.position;
-        // The switch point uses speed times distance, so it lies m_HoverDistance away only when
-        // m_HoverSpeed has length 1.
-        m_SwitchPosition = m_InitPosition + (m_HoverSpeed * m_HoverDistance);
+        // The switch point lies m_HoverDistance away along m_HoverSpeed.
+        m_SwitchPosition = m_InitPosition + (m_HoverSpeed.normalized * m_HoverDistance);
     }
 
     public void Initialize()
     {
         m_Forward = true;
         m_Transform.position = m_InitPosition;
-        m_SwitchPosition = m_InitPosition + (m_HoverSpeed * m_HoverDistance);
+        m_SwitchPosition = m_InitPosition + (m_HoverSpeed.normalized * m_HoverDistance);
     }
 
-    /// <summary>
-    /// Unity calls OnEnable, not OnEnabled, so this method is not run by the engine.
-    /// </summary>
-    void OnEnabled()
+    void OnEnable()
     {
         Initialize();
     }

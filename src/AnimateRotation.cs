@@ -55,11 +55,14 @@ public class AnimateRotation : MonoBehaviour
 
         if (m_Alternate)
         {
-            // With m_Alternate set, a reversal is never undone here, so a previously reversed
-            // speed may stay reversed.
+            // With m_Alternate set, each enable picks the base speed or its reverse.
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 m_rotationSpeed = -m_InitialRotationSpeed;
+            }
+            else
+            {
+                m_rotationSpeed = m_InitialRotationSpeed;
             }
         }
         else

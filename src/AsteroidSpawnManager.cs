@@ -88,6 +88,7 @@ public class AsteroidSpawnManager : MonoBehaviour
 	public void ResetAll()
 	{
 		m_NextBurst = 0;
+		CancelInvoke("SpawnAsteroid");
 		m_Asteroids.ResetAll();
 	}
 }

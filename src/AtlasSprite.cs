@@ -187,8 +187,8 @@ public class AtlasSprite : MonoBehaviour
 
     public static Material GetAtlasMaterialForName(string atlasName)
     {
-        // Resources.Load takes paths without extensions, so this path keeps ".mat".
-        string materialFile = mAssetFolder + "/" + atlasName + "/" + atlasName + ".mat";
+        // Resources.Load takes paths without extensions, e.g. "Atlases/Ui/Ui".
+        string materialFile = mAssetFolder + "/" + atlasName + "/" + atlasName;
         materialFile = materialFile.Replace("\\", "/");
         materialFile = materialFile.Replace("Resources/", string.Empty);
         

@@ -58,8 +58,8 @@ public class BackgroundSprite : MonoBehaviour {
 		if(mAcceleration!= 0)
 		{
 			// With acceleration set, x speed grows with scene time, e.g. time 10 and acceleration
-			// 0.1 gives -2 before scaling. Delta time is applied here and again below.
-			delta.x = -(1+LevelManager.mSceneInfo.m_Time * mAcceleration) * Time.deltaTime;	
+			// 0.1 gives -2 before scaling by delta time below.
+			delta.x = -(1+LevelManager.mSceneInfo.m_Time * mAcceleration);	
 		}
 		
 		m_Transform.Translate(delta * Time.deltaTime, Space.World);

@@ -52,13 +52,13 @@ public class CameraHelper : MonoBehaviour {
 		mCorners3D[2] = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));	// top-right
 		mCorners3D[3] = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Screen.width,0,0));	// bottom-right
 
-		// Clipping moves the left and top edges inward. The third and fourth arguments are the
-		// bottom-right world coordinates less the clipping, not sizes.
+		// Clipping moves every edge inward. The third and fourth arguments are the bottom-right
+		// world coordinates less the clipping, not sizes.
 		mScreenBounds3D = new Rectangle3D(
 			mCorners3D[0].x+m_Clipping.x, 	// left
-			mCorners3D[0].y+m_Clipping.y, 	// top
+			mCorners3D[0].y-m_Clipping.y, 	// top
 			mCorners3D[3].x-m_Clipping.x, 	// width
-			mCorners3D[3].y-m_Clipping.y	// height
+			mCorners3D[3].y+m_Clipping.y	// height
 			);	
 	}
 	

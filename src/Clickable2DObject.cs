@@ -31,12 +31,11 @@ public class Clickable2DObject : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-        // Only the first camera is hit-tested, and whatever interface element is under the cursor
-        // is reported, not just this object's own.
+        // Only the first camera is hit-tested.
         GUIElement hitObject = FindGUIElement(Camera.allCameras[0], Input.mousePosition);
 
         // check to make sure the mouse is hitting this component's gui element
-        if (hitObject)
+        if (hitObject && hitObject.gameObject == gameObject)
         {
             // send OnMouseOver message if mouse is over object
             hitObject.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);

@@ -20,7 +20,7 @@ public class EffectLocationTrigger : MonoBehaviour
 		_trackDuration = trackDuration;
 	}
 
-	void OnCollision(Collision info)
+	void OnCollisionEnter(Collision info)
 	{
 		// Hits on layers outside the culling mask are ignored, and the trigger survives them; a
 		// null info skips the mask check.

@@ -240,6 +240,9 @@ public class EnemyShip : MonoBehaviour {
 	
 	public void SpawnLocal(Vector3 localPosition, float spawnDelay)
 	{
+		// A group or boss may launch its ships in the frame it wakes them, before their Start.
+		AttachEvents();
+		
 		// Inform manager that this enemy is not available for spawning
 		// fetch this one, so that it can used for the next 
 		// implementation of the team move

@@ -82,6 +82,7 @@ public class EventCaption : MonoBehaviour
 		m_FadeState = FadeState.None;
 		SetColor(color);
 		SetAlpha(1);
+		CancelInvoke("InvokeFadeOut");
 		Invoke("InvokeFadeOut", fadeDelay);
 	}
 	

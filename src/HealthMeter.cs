@@ -54,7 +54,8 @@ public class HealthMeter : MonoBehaviour
 		screenPositon.y = m_Renderer.bounds.min.y;
 		screenPositon = Camera.allCameras[0].WorldToScreenPoint(screenPositon);
 
-		m_MeterRect = new Rect((screenPositon.x), (screenPositon.y) , (int)(m_barWidthPercent * m_SpriteBase.m_Health), m_MeterSize.y);
+		// Screen y counts up from the bottom, GUI y down from the top.
+		m_MeterRect = new Rect((screenPositon.x), (Screen.height - screenPositon.y) , (int)(m_barWidthPercent * m_SpriteBase.m_Health), m_MeterSize.y);
 	}
 	
 	void OnGUI () 

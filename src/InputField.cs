@@ -112,6 +112,7 @@ public class InputField : MonoBehaviour
 			{
 				SendComplete(m_Value);
 				Hide();
+				return;
 			}
 			// Ignore the chracters in the array, and avoid going over the max characer count.
 			else if (!IsCharIgnored(c) && m_InputTarget.text.Length < m_MaxLength)
@@ -151,7 +152,8 @@ public class InputField : MonoBehaviour
 	{
 		UpdateValue(text);
 		// Listeners receive the masked string when m_IsPassword is set.
-		InputComplete(this, ApplyPassword(m_Value));
+		if (InputComplete != null)
+			InputComplete(this, ApplyPassword(m_Value));
 	}
 
 	string ApplyPassword(string value)

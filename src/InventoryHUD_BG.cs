@@ -249,7 +249,7 @@ public class InventoryHUD_BG : MonoBehaviour
         UpdateAttributePointsCaption();
         UpdateGoldCaption();
 
-        if (m_AutoRotate != null)
+        if (m_AutoRotate == null)
             m_AutoRotate = (AutoRotate)FindObjectOfType(typeof(AutoRotate));
     }
 

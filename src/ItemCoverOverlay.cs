@@ -83,13 +83,12 @@ public class ItemCoverOverlay : MonoBehaviour {
 								WeaponModWindow.ModCategory cat = WeaponModWindowItem.GetCategoryForType(sender.m_WeaponType);
 								
 								// When dropped on a window of another mod category, the index
-								// moves to the item's own category; the slot count below still
-								// asks the window that was hit.
+								// moves to the item's own category in the same weapon set.
 								if(cat != WeaponModWindow.mWeaponModWindows[i,j].m_ModCategory) {
 									index = (int)cat;
 								}
 								
-								int max = WeaponModWindow.mWeaponModWindows[i,j].CountOpenSlotsForType(sender.m_WeaponType);
+								int max = WeaponModWindow.mWeaponModWindows[i,index].CountOpenSlotsForType(sender.m_WeaponType);
 								if(max > source.m_Items[(int)sender.m_WeaponType].m_Quantity) {
 									max = source.m_Items[(int)sender.m_WeaponType].m_Quantity;
 								}
@@ -100,7 +99,7 @@ public class ItemCoverOverlay : MonoBehaviour {
 									EventCaption.mSelf.Show("STACK LIMIT REACHED", Color.red);
 									m_DragableIcon.Audio_PlayError();
 								} else {
-									QuantitySlider.Show(max, sender, WeaponModWindow.mWeaponModWindows[i,j], StoreWindow.WindowAction.Equip, "Equip");
+									QuantitySlider.Show(max, sender, WeaponModWindow.mWeaponModWindows[i,index], StoreWindow.WindowAction.Equip, "Equip");
 								}
 								
 								// Leaves only the inner loop; the outer loop goes on testing later

@@ -87,9 +87,9 @@ public class LaserBeam : MonoBehaviour
 		ComputeHitLayerMask();
 	}
 
-    void Destroy()
+    void OnDestroy()
     {
-        mLaserBeams.Clear();
+        mLaserBeams.Remove(this);
     }
 
 	public string[] m_HitLayers = null;
@@ -418,17 +418,17 @@ public class LaserBeam : MonoBehaviour
 						}
 						else
 						{
-							m_LineRenderer.SetPosition( 1, m_MaxBeamDistance * hitDirection );							
+							m_LineRenderer.SetPosition( 1, startPosition + hitDirection * m_MaxBeamDistance );							
 						}
 					}
 					else
 					{
-						m_LineRenderer.SetPosition( 1, m_MaxBeamDistance * hitDirection );							
+						m_LineRenderer.SetPosition( 1, startPosition + hitDirection * m_MaxBeamDistance );							
 					}
 				}
 				else
 				{
-					m_LineRenderer.SetPosition( 1, m_MaxBeamDistance * hitDirection );						
+					m_LineRenderer.SetPosition( 1, startPosition + hitDirection * m_MaxBeamDistance );						
 				}
 
 				// adjust tex scale

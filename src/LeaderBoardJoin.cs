@@ -41,6 +41,7 @@ public class LeaderBoardJoin : MonoBehaviour {
 
 	void m_EmailButton_OnMouseUp (object sender, int TouchID)
 	{
+		m_GamertagField.Hide();
 		m_PasswordField.Hide();
 		m_EmailField.Show(ref m_EmailButton.m_Text);
 	}
@@ -99,12 +100,14 @@ public class LeaderBoardJoin : MonoBehaviour {
 	void EditPassword()
 	{
 		m_GamertagField.Hide ();
+		m_EmailField.Hide ();
 		m_PasswordField.Show (ref m_PasswordButton.m_Text);
 	}
 	
 	void m_GamertagButton_OnMouseUp (object sender, int TouchID)
 	{
 		m_PasswordField.Hide ();
+		m_EmailField.Hide ();
 		m_GamertagField.Show (ref m_GamertagButton.m_Text);
 	}
 	

@@ -69,7 +69,7 @@ public class LeaderBoardSignIn : MonoBehaviour {
 		int userID = 0; 
 		// Guarding the length avoids an index error when the reply has no '='.
 		if (resultA.Length > 1)
-			userID = int.Parse(resultA[1]);
+			userID = SharedCode.ParseInt(resultA[1]);
 		
 		if (userID > 0) {
 			mSelf.gameObject.SetActive(false);

@@ -464,8 +464,11 @@ public class LevelManager : MonoBehaviour
 		
 		StartLevel();
 
-		// Sprites and backgrounds are reset after StartLevel. This also undoes any positions that
-		// a backup loaded inside StartLevel applied.
+		// A backup loaded inside StartLevel has already reset the sprites, placed the backgrounds
+		// and spawned the ship.
+		if (m_BackupLoaded)
+			return;
+
 		ResetAllsprites();
 		
 		ResetBackgroundObjects();

@@ -108,7 +108,7 @@ public class MissionAnchor : MonoBehaviour {
 	}
 	void InitStarRequirement(){
 		if( m_Mission == MissionMap.Missions.TheEnd ) {
-			m_starRequirement = GetTotalStarsToUnlockMission(MissionMap.Missions.Mission31);
+			m_starRequirement = GetTotalStarsToUnlockMission(MissionMap.Missions.Mission30);
 		} else {
 			m_starRequirement = GetTotalStarsToUnlockMission(m_Mission);
 		}
@@ -159,8 +159,8 @@ public class MissionAnchor : MonoBehaviour {
 	public bool Locked {
 		get{
 			if(m_Mission == MissionMap.Missions.TheEnd) {
-				// TheEnd is locked against the Mission30 total while it shows the Mission31 total
-				// as its requirement; debug mode does not unlock it.
+				// TheEnd is locked against the Mission30 total, the requirement it shows; debug
+				// mode does not unlock it.
 				return GetTotalStarsToUnlockMission(MissionMap.Missions.Mission30) > MissionMap.mSelf.m_CurrentStarCount;
 			}
 			else

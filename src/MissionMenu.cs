@@ -136,10 +136,13 @@ public class MissionMenu : MonoBehaviour
 	public void Show()
 	{
 		m_CenterBoxHeading.text  = MissionMap.GetDescriptionForMission (MissionSpawnManager.mCurrentMission);
+		m_CenterBox.gameObject.SetActive(true);
 
 		switch (InventoryHUD_BG.mSelf.m_MenuSource) {
 		case InventoryHUD_BG.MenuSource.Gameplay:
 
+			m_Restart.enabled = true;
+			m_Exit.enabled = true;
 			m_Restart.SetMaterial (false);
 			m_Checkpoint.SetMaterial (false);
 			m_Exit.SetMaterial (false);

@@ -3,8 +3,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Singleton music player; the static methods all act on the last instance that ran Awake and
-/// silently do nothing while none exists.
+/// Singleton music player; the static methods all act on the instance kept across scene loads
+/// and silently do nothing while none exists.
 /// </summary>
 [RequireComponent(typeof (AudioSource))]
 public class MusicController : MonoBehaviour {	
@@ -52,10 +52,15 @@ public class MusicController : MonoBehaviour {
 	static float mInitialVolume = 0.25f;
 	
 	void Awake() {
+		// The instance kept from an earlier scene goes on playing; a later scene's copy goes.
+		if (mSelf != null && mSelf != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		mSelf = this;
 		
-		// Keeps the music playing across scene loads; a second instance in a later scene replaces
-		// mSelf but the first one stays alive.
+		// Keeps the music playing across scene loads.
 		DontDestroyOnLoad(mSelf.gameObject);
 		
 		Play(Clip.IntroSong, true);
@@ -167,6 +172,10 @@ public class MusicController : MonoBehaviour {
 			return;
 		}
 		
+        // A new track starts at the ceiling here and is zeroed below; a track already playing
+        // keeps its volume until then.
+        Play(clip, true);
+
         //set start conditions
         if (mSelf.m_State == State.None)
         {
@@ -177,10 +186,6 @@ public class MusicController : MonoBehaviour {
 
         mSelf.m_State = State.FadingIn;
         mSelf.m_FadeSpeed = fadeSpeed;
-
-        // Asking for a track that is already playing keeps it at its current volume, and
-        // FixedUpdate raises it from there.
-        Play(clip, true);
     }
 
     /// <summary>

@@ -22,9 +22,8 @@ public class ParticleBurst : MonoBehaviour {
 	{
 		if (m_ParticleEmitter != null)
 		{
-			// Time.time is used as the delay, so the first burst comes later the later in the game
-			// this object starts.
-			InvokeRepeating("DoExplosion", Time.time, 3.0f);
+			// The first burst comes at once, then one every 3 seconds.
+			InvokeRepeating("DoExplosion", 0f, 3.0f);
 		}
 	}
 	

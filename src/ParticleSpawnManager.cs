@@ -73,7 +73,7 @@ public class ParticleSpawnManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Must run after Awake. Only particle types that some sprite, laser, player projectile or the
-	/// forced list refers to get copies, so spawning any other type finds an empty pool slot.
+	/// forced list refers to get copies, so spawning any other type does nothing.
 	/// </summary>
 	public void CreateInstances(SpriteBase[] allSprites)
 	{
@@ -185,7 +185,7 @@ public class ParticleSpawnManager : MonoBehaviour {
 	
 	public static void SpawnEmitter(Emitters type, int particles, Vector3 position)
 	{
-		if (type != Emitters.None && mSelf != null)
+		if (type != Emitters.None && mSelf != null && mSelf.m_ParticleEmitterInstances[(int)type, 0] != null)
 		{
 			int instanceIndex = mSelf.m_NextSpawnedIndex[(int)type];
 

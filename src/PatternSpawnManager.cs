@@ -125,8 +125,8 @@ public class PatternSpawnManager : MonoBehaviour {
 			case Pattern.Asteroids1:
 				for (int j = 0; j < 15; j++)
 				{
-					// Every pattern drifts at -0.1 on x. The delay stored here is not read later,
-					// because each spawn draws a new delay between 0.25 and 6 s.
+					// Every pattern drifts at -0.1 on x. The delay stored here is the wait before
+					// the next spawn.
 					newTriggers.Add(new IndexedPatternSpawnTrigger(new Vector3(-0.1f, 0, 0), Random.Range(0.25f, 6.0f), Random.Range(0.6f, 1.2f)));
 				}
 				break;
@@ -200,13 +200,12 @@ public class PatternSpawnManager : MonoBehaviour {
 	{
 		offset = Vector3.zero;
 		velocity = Vector3.zero;
-		// On failure scale stays 0, and the caller still passes it to the launch position code
-		// before ForceSpawn.
+		// On failure scale stays 0, and the caller spawns nothing.
 		scale = 0.0f;
 		
 		if (m_PatternSpawnIndex < m_IndexedPatternSpawnTriggers.Length)
 		{
-			m_PatternSpawnDelay = Random.Range(0.25f, 6.0f);
+			m_PatternSpawnDelay = m_IndexedPatternSpawnTriggers[m_PatternSpawnIndex].m_SpawnDelay;
 			offset = m_IndexedPatternSpawnTriggers[m_PatternSpawnIndex].m_SpawnOffset + new Vector3 (0, Random.Range(-2.0f, 2.0f), 0);
 			velocity = m_IndexedPatternSpawnTriggers[m_PatternSpawnIndex].m_SpawnVelocity + new Vector3 (0, Random.Range(-0.01f, 0.01f), 0);
 			scale = m_IndexedPatternSpawnTriggers[m_PatternSpawnIndex].m_SpawnScale;
@@ -239,9 +238,9 @@ public class PatternSpawnManager : MonoBehaviour {
 			Vector3 spawnVelocity;
 			float spawnScale = 0.0f;
 			
-			// The return value is ignored, so on the call that completes the pattern a zero
-			// velocity spawn with scale 0 is still attempted.
-			GetNextIndexedPatternSpawnValues (out spawnOffset, out spawnVelocity, out spawnScale);
+			// The call that completes the pattern spawns nothing.
+			if (!GetNextIndexedPatternSpawnValues (out spawnOffset, out spawnVelocity, out spawnScale))
+				return;
 			
 			switch (m_SpawnCenter)
 			{

@@ -40,6 +40,8 @@ public class Planet : MonoBehaviour
     {
 		m_LocalTransform.position = m_InitialPosition;
 		m_LocalTransform.localRotation = m_InitialRotation;
+		m_HasEnteredScreen = false;
+		m_KillTriggered = false;
 		
 		ToggleVisibilty(true);
     }
@@ -84,7 +86,7 @@ public class Planet : MonoBehaviour
 				if(m_HasEnteredScreen && !m_KillTriggered)
 				{
 					// Hide runs 10 seconds after leaving the screen; m_KillTriggered stops
-					// repeated Invokes, and ResetPlanet does not clear it.
+					// repeated Invokes until ResetPlanet clears it.
 					Invoke("Hide", 10);
 					m_KillTriggered = true; 
 				}

@@ -10,6 +10,7 @@ public class PlayerArmorMeter3D : MonoBehaviour
 	private Transform[] m_BlocksTrans; 
 	private Transform[] m_BlocksTransBG;  
 	private int m_LastBlocksValue; 
+	private int m_LastCapacityValue;
 	
 	[HideInInspector]
 	public float m_LowestActiveBlockY;
@@ -121,7 +122,7 @@ public class PlayerArmorMeter3D : MonoBehaviour
 			}
 			
 			// update the block count
-			if(maxShown != m_LastBlocksValue)
+			if(maxShown != m_LastBlocksValue || maxToShow != m_LastCapacityValue)
 			{
 				for(int i=0;i<m_Blocks.Length; i++)
 				{
@@ -130,6 +131,7 @@ public class PlayerArmorMeter3D : MonoBehaviour
 				}
 				
 				m_LastBlocksValue = (int)maxShown;
+				m_LastCapacityValue = maxToShow;
 			}
 		}
 	}

@@ -98,10 +98,10 @@ public class PlayerExperienceMeter3D : MonoBehaviour
 			// Scale grows 1.5 each level up, as the text is reused from a pool.
 			scrollingText.m_LocalTransform.localScale = scrollingText.m_LocalTransform.localScale * 1.5f;
 			scrollingText.ShowScrolling("LEVEL UP!", new Vector3(PlayerShip.mSelf.m_SpriteBase.m_Transform.position.x,PlayerShip.mSelf.m_SpriteBase.m_Transform.position.y, -1f), new Vector2(0f, .01f), 2f, ScrollingTextManager.MaterialColor.Cyan);
-			// The nuke and effect play only if a scrolling text was free.
-			WeaponButton.DetonateNukeExternal();
-			PlayerLevelUpEmitter.mSelf.Show(2, PlayerShip.mSelf.m_SpriteBase.m_Transform.position);
 		}
+		
+		WeaponButton.DetonateNukeExternal();
+		PlayerLevelUpEmitter.mSelf.Show(2, PlayerShip.mSelf.m_SpriteBase.m_Transform.position);
     } 
     
     private void ShowAdvancedRankPrompt()

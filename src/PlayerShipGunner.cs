@@ -121,7 +121,8 @@ public class PlayerShipGunner : MonoBehaviour {
 			
 			for( int i = 0; i < numSprites; i++ ) {
 				
-				if( SpriteBase.mAllSprites[i].m_HasEnteredScreen && SpriteBase.mAllSprites[i].m_IsShootableEnemy && SpriteBase.mAllSprites[i].gameObject.activeInHierarchy ) {
+				// Only enemies that Update would keep as a target are chosen.
+				if( SpriteBase.mAllSprites[i].m_HasEnteredScreen && SpriteBase.mAllSprites[i].m_IsShootableEnemy && SpriteBase.mAllSprites[i].gameObject.activeInHierarchy && !SpriteBase.mAllSprites[i].m_Detonating && CameraHelper.mScreenBounds3D.Contains(SpriteBase.mAllSprites[i].m_Transform.position) ) {
 					
 					float distance = Vector2.Distance( new Vector2(m_LocalTransform.position.x, m_LocalTransform.position.y), new Vector2(SpriteBase.mAllSprites[i].m_Transform.position.x, SpriteBase.mAllSprites[i].m_Transform.position.y));
 				

@@ -285,9 +285,9 @@ public class ProjectileManager : MonoBehaviour {
         //Apply a random velocity based on deviation
         float angle = Mathf.Atan2(m_Velocity.y, m_Velocity.x);
         // Angle is in radians; a deviation of 0.2 around an angle of 1.0 picks from 0.8 to 1.2
-        // before clamping to [0, 2π].
+        // before wrapping into [0, 2π).
         angle = Random.Range(angle - m_VelocityDeviation, angle + m_VelocityDeviation);
-        angle = Mathf.Clamp(angle, 0, Mathf.PI * 2f);
+        angle = Mathf.Repeat(angle, Mathf.PI * 2f);
         return new Vector3(Mathf.Cos(angle) * m_Velocity.magnitude, Mathf.Sin(angle) * m_Velocity.magnitude, 0);
     }
 
@@ -313,7 +313,7 @@ public class ProjectileManager : MonoBehaviour {
     
     float GetDeviatedSize(ref Projectile projectile)
     {
-		float devSize = 0;
+		float devSize = 1;
 		
         //Apply a random size based on deviation
         if (m_SizeDeviation > 0 && m_SizeDeviation != 1)

@@ -20,8 +20,8 @@ public class RaycastProjectile : MonoBehaviour {
 	//Call this method to create a particle effect at the collision site
 	public void Detonate(Vector3 position, Quaternion rotation)
 	{
-		Instantiate(hitParticles, position, rotation);
-		hitParticles.emit = true;
+		ParticleEmitter spawned = (ParticleEmitter)Instantiate(hitParticles, position, rotation);
+		spawned.emit = true;
                 
 	}
 
@@ -44,6 +44,9 @@ public class RaycastProjectile : MonoBehaviour {
 		if (particleEmitter)
 		{
 			particleEmitter.emit = false;
+			// Detached so it outlives this object until its last particle is gone.
+			particleEmitter.transform.parent = null;
+			Destroy(particleEmitter.gameObject, particleEmitter.maxEnergy);
 		}
 		Destroy(gameObject);
 	}

@@ -329,7 +329,8 @@ public class ScreenDeviceData : MonoBehaviour
         }
         catch
         {
-
+            // A reply that is no device list is the server's message.
+            ShowFailedMessage(xml);
         }
     }
     

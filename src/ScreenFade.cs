@@ -67,8 +67,8 @@ public class ScreenFade : MonoBehaviour
         // fade-in.
         SetAlpha(1f);
 
-        // Tips exist only if m_ShowTips is set in the inspector before Awake; GetTip relies on
-        // m_Tips being built here.
+        // Tips are built here if m_ShowTips is set in the inspector before Awake, otherwise when a
+        // forced tip turns them on; GetTip relies on m_Tips.
         if (m_ShowTips)
             CreateTips();
     }
@@ -188,6 +188,8 @@ public class ScreenFade : MonoBehaviour
         {
             // A forced tip turns tips on for this instance from then on.
             m_ShowTips = true;
+            if (m_Tips == null)
+                CreateTips();
             mCurrentTip = forceTip;
         }
         else

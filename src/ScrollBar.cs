@@ -401,7 +401,7 @@ public class ScrollBar : MonoBehaviour
 
     /// <summary>
     /// Also moves the button to the top and shrinks the hit bounds to the travel range. Callers
-    /// pass top above bottom, and SetMinMax then orders the values itself.
+    /// pass top above bottom.
     /// </summary>
     public void SetYBounds(float top, float bottom)
     {
@@ -416,8 +416,8 @@ public class ScrollBar : MonoBehaviour
 
         Vector3 bmin = m_ScrollableBounds.min;
         Vector3 bmax = m_ScrollableBounds.max;
-        bmin.y = m_Top;
-        bmax.y = m_Bottom;
+        bmin.y = m_Bottom;
+        bmax.y = m_Top;
         m_ScrollableBounds.SetMinMax(bmin, bmax);
     }
 

@@ -29,6 +29,14 @@ public class ScrollingUVs_Multi : MonoBehaviour {
         }
     }
 	
+	void OnDestroy()
+	{
+		for( int i = 0; i < m_Materials.Length; ++i )
+		{
+			Destroy( m_Materials[i] );
+		}
+	}
+	
 	// LateUpdate is called once per frame
 	void LateUpdate () 
 	{

@@ -254,10 +254,10 @@ public class Thumbstick3D : MonoBehaviour {
 		// get as much vitall speed as we can
 		if (m_TrimDeadZoneIntensity)
 		{
-			// Example: distance 50 px, dead zone 0.15, radius 80 px gives (50-0.15)/(80-0.15),
-			// about 0.62. Clamp01 below turns a negative result inside the dead zone into 0 and
-			// caps it at 1 past the edge.
-			intensity	=	(Vector3.Distance(m_ScreenCenter, screenPosition)	-	m_RadiusDeadZone)		/ 	(	m_RadiusInScreenSpace	-	m_RadiusDeadZone);
+			// The dead zone is a fraction of the radius. Example: distance 50 px, dead zone 0.15,
+			// radius 80 px gives (50/80-0.15)/(1-0.15), about 0.56. Clamp01 below turns a negative
+			// result inside the dead zone into 0 and caps it at 1 past the edge.
+			intensity	=	(Vector3.Distance(m_ScreenCenter, screenPosition) / m_RadiusInScreenSpace	-	m_RadiusDeadZone)		/ 	(	1	-	m_RadiusDeadZone);
 		}
 		else if (intensity < m_RadiusDeadZone) // just check the max speed in this case
 		{

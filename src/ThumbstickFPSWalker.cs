@@ -60,11 +60,11 @@ public class ThumbstickFPSWalker : MonoBehaviour {
 				{	
 					if(Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
 					{
-						moveDirection	=	new Vector3(-1 * sensitivityZ, 0, moveDirection.z);
+						moveDirection	=	new Vector3(-1 * sensitivityX, 0, moveDirection.z);
 					}
 					else if(Input.GetKey(KeyCode.D)  || Input.GetKey(KeyCode.RightArrow))
 					{
-						moveDirection	=	new Vector3(1 * sensitivityZ, 0, moveDirection.z);
+						moveDirection	=	new Vector3(1 * sensitivityX, 0, moveDirection.z);
 					}
 				}
 			}

@@ -998,6 +998,7 @@ public class TutorialMessage : MonoBehaviour
 			case TutorialMessage.TutorialIndex.Stats:
 			case TutorialMessage.TutorialIndex.Stats1:
 			case TutorialMessage.TutorialIndex.Stats2:
+			case TutorialMessage.TutorialIndex.Stats3:
 				position = TutorialAnchor.GetPosition(TutorialAnchor.Location.BottomCenter);
 				break;
 		}

@@ -290,6 +290,7 @@ public class UniversalProjectile : MonoBehaviour
         m_Projectile.m_SpriteBase.m_Damage = 10; //default damage
         m_ScaleGrowRate = 0; //no scale growth
         m_SpriteBase.m_DetonationEmitter1 = ParticleSpawnManager.Emitters.SmallExplosion; // default
+        m_WarheadType = WeaponButton.WeaponType.LastEnum; // no warhead
 
         switch (m_ProjectileType)
         {
