@@ -61,6 +61,7 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count) { Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 		public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
 	}
 

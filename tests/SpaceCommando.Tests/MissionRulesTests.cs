@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -293,5 +294,153 @@ public class MissionRulesTests : IDisposable
 		Step(30);
 		Assert.Equal(0, weapon.InvokedShotsPending);
 		Assert.Equal(4, 10 - projectiles.CountProjectilesAvailable());
+	}
+
+	[Fact]
+	public void ShipsLaunchedByAGroupAsItWakesAreToldOfTheirSpawn()
+	{
+		GameObject group = Inactive("Group", "Enemy", null);
+		GameObject ship = Inactive("Seeker", "Enemy", group.transform);
+		ship.AddComponent<SpriteBase>();
+		ship.AddComponent<EnemyShip>();
+		EnemyPrimaryWeaponController weapon = ship.AddComponent<EnemyPrimaryWeaponController>();
+		ship.AddComponent<EnemySeek>();
+		ship.SetActive(true);
+		EnemyShipGroup ships = group.AddComponent<EnemyShipGroup>();
+	
+		// Woken and launched in one frame, before the seeker's Start: it fires when aimed.
+		ships.Spawn(new Vector3(5f, 0f, 0f));
+		Assert.False(weapon.m_FireAutomatically);
+	}
+	
+	[Fact]
+	public void ALaserDrawsAlongItsBeamAndIsForgottenWithItsShip()
+	{
+		GameObject g = Inactive("Laser", "EnemyWeapon", null);
+		g.transform.position = new Vector3(2f, 1f, 0f);
+		g.AddComponent<AudioSource>();
+		LineRenderer line = g.AddComponent<LineRenderer>();
+		line.sharedMaterial = new Material((Shader)null);
+		LaserBeam laser = g.AddComponent<LaserBeam>();
+		laser.m_DirectionType = LaserBeam.DirectionType.Manual;
+		laser.m_HitLayers = new[] { "Enemy" };
+		g.SetActive(true);
+		// Debris in its way, with no sprite to take the hit.
+		GameObject rock = Inactive("Rock", "Enemy", null);
+		rock.transform.position = new Vector3(-1f, 1f, 0f);
+		rock.AddComponent<SphereCollider>();
+		rock.SetActive(true);
+		Step(1);
+	
+		laser.SetDirection(Vector3.left);
+		laser.FireConstant();
+		Step(1);
+		Assert.Equal(new Vector3(2f - laser.m_MaxBeamDistance, 1f, 0f), line.GetPosition(1));
+	
+		UnityEngine.Object.Destroy(g);
+		Step(1);
+		Assert.DoesNotContain(laser, LaserBeam.mLaserBeams);
+	}
+	
+	[Fact]
+	public void TheGunnerTakesALiveEnemyOverANearerOneThatIsBlowingUp()
+	{
+		SpriteBase dying = Sprite("Enemy", new Vector3(-3f, 0f, 0f), 1000, 0, 0, false);
+		SpriteBase live = Sprite("Enemy", new Vector3(4f, 2f, 0f), 1000, 0, 0, false);
+		dying.m_DetonationDuration = 1f;
+		Step(1);
+		dying.Detonate();
+	
+		GameObject g = Inactive("Gunner", "Player", PlayerShip.mSelf.m_Transform);
+		PlayerShipGunner gunner = g.AddComponent<PlayerShipGunner>();
+		gunner.m_WeaponMount = PlayerShip.mSelf.GetComponentInChildren<WeaponMount>();
+		g.SetActive(true);
+		Step(3);
+		Assert.Same(live, gunner.m_Target);
+		Assert.True(gunner.m_WeaponMount.enabled);
+	}
+	
+	[Fact]
+	public void ClippingNarrowsTheScreenOnEverySide()
+	{
+		Rectangle3D screen = CameraHelper.mScreenBounds3D;
+		CameraHelper.mSelf.m_Clipping = new Vector2(0.5f, 1f);
+		CameraHelper.mSelf.Initialize();
+		Rectangle3D clipped = CameraHelper.mScreenBounds3D;
+		Assert.Equal(screen.m_Left + 0.5f, clipped.m_Left, 3);
+		Assert.Equal(screen.m_Right - 0.5f, clipped.m_Right, 3);
+		Assert.Equal(screen.m_Top - 1f, clipped.m_Top, 3);
+		Assert.Equal(screen.m_Bottom + 1f, clipped.m_Bottom, 3);
+	}
+	
+	[Fact]
+	public void ALevelUpBlastsTheScreenAndItsCaptionHoversWithinItsDistance()
+	{
+		// The scene's effects have no copy of the nuke's ring: no sprite here uses it.
+		ParticleEmitter effect = new GameObject("Effect").AddComponent<ParticleEmitter>();
+		ParticleSpawnManager particles = TestScene.Build<ParticleSpawnManager>("Particles", null, (p, t) =>
+		{
+			p.m_ParticleEmitters = new ParticleEmitter[Enum.GetValues(typeof(ParticleSpawnManager.Emitters)).Length];
+			for (int i = 0; i < p.m_ParticleEmitters.Length; i++)
+				p.m_ParticleEmitters[i] = effect;
+			p.m_HTSpriteSheetEmitters = new HTSpriteSheet[0];
+		});
+		particles.CreateInstances(SpriteBase.mAllSprites);
+		AnimatePosition caption = PauseButton.mSelf.m_ScrollingCaption;
+		caption.m_HoverSpeed = new Vector3(2f, 0f, 0f);
+		caption.m_HoverDistance = 0.5f;
+		PauseButton.mSelf.Initialize();
+		Vector3 rest = caption.transform.position;
+		
+		SpriteBase enemy = Sprite("Enemy", new Vector3(3f, 0f, 0f), 1000, 0, 0, false);
+		Step(1);
+		// Every caption is showing.
+		ScrollingText text;
+		while (ScrollingTextManager.GetAvailableScrollingText(out text))
+			text.ShowScrolling("+10", Vector3.zero, Vector2.zero, 5f, ScrollingTextManager.MaterialColor.Cyan);
+		int level = LevelManager.mPlayerInfo.m_Level;
+		PlayerExperienceMeter3D.IncrementLevel();
+		Assert.Equal(level + 1, LevelManager.mPlayerInfo.m_Level);
+		Assert.True(enemy.m_Health < 1000);
+		
+		// The pause button's caption tells of the new attribute point.
+		float furthest = 0f;
+		for (int i = 0; i < 60; i++)
+		{
+			Step(1);
+			furthest = Mathf.Max(furthest, (caption.transform.position - rest).magnitude);
+		}
+		Assert.True(caption.gameObject.activeSelf);
+		// Less a last step's overshoot before it turns back.
+		Assert.InRange(furthest, 0.4f, 0.55f);
+	}
+	
+	[Fact]
+	public void TheArmorMeterShowsTheCapacityWhileTheArmorIsSpent()
+	{
+		Func<int> shown = () => PlayerArmorMeter3D.mSelf.GetComponentsInChildren<MeshRenderer>().Count(r => r.enabled);
+		PlayerShip.mSelf.m_Armor = 0;
+		Step(1);
+		int capacity = shown();
+		
+		// An attribute point put into armor while none is left.
+		LevelManager.mPlayerInfo.m_AdditionalArmorBlocks++;
+		Step(1);
+		Assert.Equal(capacity + 1, shown());
+	}
+	
+	[Fact]
+	public void AVolleyAimedDownFliesDown()
+	{
+		GameObject gun = Inactive("Gun", "Enemy", null);
+		ProjectileManager projectiles = gun.AddComponent<ProjectileManager>();
+		projectiles.m_ProjectilePrefab = ((GameObject)Resources.Load("Shots/EnemyShot")).GetComponent<Projectile>();
+		projectiles.m_TotalWeapons = 1;
+		projectiles.m_ManageSpawnType = ProjectileManager.ManageSpawnType.Manual;
+		projectiles.m_Velocity = new Vector3(0f, -0.1f, 0f);
+		gun.SetActive(true);
+		
+		projectiles.ManualSpawn();
+		Assert.Equal(-0.1f, projectiles.m_Projectiles[0].m_SpriteBase.Direction.y, 3);
 	}
 }
