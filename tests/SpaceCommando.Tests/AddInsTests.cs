@@ -63,7 +63,7 @@ public class AddInsTests : IDisposable
 	}
 
 	[Fact]
-	public void AdBanners_NoneIsShownAndTheyAreGoneOnceAdFreeIsOwned()
+	public void AdBanners_OnlyALoadedAdIsShownAndNoneOnceAdFreeIsOwned()
 	{
 		AdBannerManager ads = new GameObject("AdBannerManager").AddComponent<AdBannerManager>();
 		bool completed = false;
@@ -75,6 +75,13 @@ public class AddInsTests : IDisposable
 		Assert.True(completed);
 		Assert.False(AdBannerManager.mBannerShowing);
 		Assert.Equal(AdBannerManager.BannerState.Completed, ads.CurrentBannerState);
+
+		// An ad the network fills is shown once it has loaded.
+		AdMobAndroid.FillNextRequest();
+		ScreenFade.mSelf.RequestAdBanner();
+		Assert.True(AdBannerManager.Show(5f));
+		TestScene.Step(2);
+		Assert.Equal(AdBannerManager.BannerState.Showing, ads.CurrentBannerState);
 
 		// The data server validated a receipt for the ad-free add-in.
 		string record = "adfree|1|1000000002";

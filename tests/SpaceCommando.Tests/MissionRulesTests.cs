@@ -8,7 +8,8 @@ using SpaceCommando.Framework;
 /// <summary>
 /// The rules a mission rests on, in the start's mission scene as a prototype level (nothing spawns)
 /// driven frame by frame: hits and kills, the shield, lives and game over, star ratings, the
-/// mission data and an enemy weapon's volleys.
+/// mission data, enemy weapons, groups and lasers, the gunner, the screen's bounds, level-ups, the
+/// armor meter, the background and the music.
 /// </summary>
 public class MissionRulesTests : IDisposable
 {
@@ -442,5 +443,55 @@ public class MissionRulesTests : IDisposable
 		
 		projectiles.ManualSpawn();
 		Assert.Equal(-0.1f, projectiles.m_Projectiles[0].m_SpriteBase.Direction.y, 3);
+	}
+
+	[Fact]
+	public void TheBackgroundSpeedsUpInASequence()
+	{
+		BackgroundSprite star = TestScene.Build<BackgroundSprite>("Star", null, (b, t) => { });
+		TestScene.Build<PatternSpawnManager>("Sequence", null, (p, t) =>
+		{
+			p.m_PatternSpawnType = PatternSpawnManager.PatternSpawnType.Manual;
+			p.m_Patterns = new PatternSpawnManager.Pattern[0];
+		});
+		star.Launch(Vector3.zero, Vector3.zero);
+		Step(30);
+		// Half a second at a little over one unit a second.
+		Assert.InRange(star.transform.position.x, -0.6f, -0.5f);
+	}
+
+	static MusicController Music()
+	{
+		GameObject g = Inactive("Music", "Default", null);
+		g.AddComponent<AudioSource>();
+		MusicController music = g.AddComponent<MusicController>();
+		music.m_AudioClips = new AudioClip[Enum.GetValues(typeof(MusicController.Clip)).Length];
+		for (int i = 0; i < music.m_AudioClips.Length; i++)
+			music.m_AudioClips[i] = new AudioClip();
+		g.SetActive(true);
+		return music;
+	}
+	
+	[Fact]
+	public void TheMenuSongFadesOutForAMissionAndBackInFromSilenceAfterIt()
+	{
+		// The menu's music, kept across scenes; the mission's level fades it out as it loads.
+		MusicController music = Music();
+		AudioSource song = music.GetComponent<AudioSource>();
+		Application.LoadLevel("Mission1");
+		Step(200);
+		Assert.False(song.isPlaying);
+		
+		LevelManager.ExitMission(false);
+		Assert.Same(music.m_AudioClips[(int)MusicController.Clip.IntroSong], song.clip);
+		Assert.Equal(0f, song.volume);
+		Step(30);
+		Assert.InRange(song.volume, 0.01f, 0.2f);
+		
+		// A later scene with a controller of its own leaves the song to the one kept.
+		Music();
+		Step(1);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<MusicController>());
+		Assert.Same(music, MusicController.mSelf);
 	}
 }

@@ -110,8 +110,14 @@ public class MissionTests : IDisposable
 	public void ASequenceMissionEndsWhenItsFinalPatternIsFlownThrough()
 	{
 		MissionScene.Open(MissionMap.Missions.Mission3, SaveSlots.Difficulty.Easy);
+		int asteroids = 0;
+		foreach (ProjectileManager area in EnvironmentList.mSelf.m_FinalSequenceManager.GetComponentsInChildren<ProjectileManager>())
+			foreach (Projectile asteroid in area.m_Projectiles)
+				asteroid.m_SpriteBase.OnSpriteSpawn += s => asteroids++;
 		Assert.Equal(MissionScene.Outcome.Complete, MissionScene.Play(Cap));
 
+		// Its pattern, Asteroids1, holds 15 asteroids.
+		Assert.Equal(15, asteroids);
 		Assert.True(EnvironmentList.mSelf.m_FinalSequenceManager.AreAllProjectilesAvailable());
 		AssertSummarySaved(MissionMap.Missions.Mission3, 1);
 	}
@@ -174,6 +180,9 @@ public class MissionTests : IDisposable
 		Assert.True(InventoryHUD_BG.mSelf.gameObject.activeSelf);
 		Assert.Equal(InventoryHUD_BG.MenuSource.Pregame, InventoryHUD_BG.mSelf.m_MenuSource);
 		Assert.False(MissionControlBG.mSelf.gameObject.activeSelf);
+		// Before play the mission cannot be begun again.
+		MissionScene.Press(TestScene.Find("Mission"));
+		Assert.False(MissionMenu.mSelf.m_Restart.enabled);
 		MissionScene.Press(InventoryHUD_BG.mSelf.m_Done);
 		Assert.False(PauseButton.mGamePaused);
 		Assert.True(MissionControlBG.mSelf.m_PlayButton.gameObject.activeInHierarchy);
@@ -184,6 +193,10 @@ public class MissionTests : IDisposable
 		Assert.Equal(LevelManager.GameState.Playing, LevelManager.mSelf.m_GameState);
 		Step(30);
 		Assert.True(LevelManager.mSceneInfo.m_Time > 0.9f);
+
+		// Paused in play, the mission can be begun again.
+		MissionScene.Press(PauseButton.mSelf.m_Clickable3DObject);
+		Assert.True(MissionMenu.mSelf.m_Restart.enabled);
 	}
 
 	[Fact]

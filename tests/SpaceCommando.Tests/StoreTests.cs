@@ -58,6 +58,12 @@ public class StoreTests : IDisposable
 		DragAndChoose(Row(1, WeaponButton.WeaponType.Useable_Nuke), StoreWindow.mStoreWindows[0].transform.position, 2);
 		Assert.Equal(8500 + 2 * 250, Player.m_Gold);
 		Assert.Equal(1, Player.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_Nuke]);
+
+		// The shop's list scrolls up as its bar is dragged down.
+		Vector3 button = StoreWindow.mStoreWindows[0].m_ScrollBar.GetComponentInChildren<ScrollBarButton>().transform.position;
+		float nuke = Row(0, WeaponButton.WeaponType.Useable_Nuke).y;
+		TestScene.Drag(button, button + new Vector3(0f, -3f, 0f));
+		Assert.True(Row(0, WeaponButton.WeaponType.Useable_Nuke).y > nuke + 1f);
 	}
 
 	[Fact]
