@@ -149,6 +149,8 @@ public class AddInsSupportDialog : MonoBehaviour
 				if( !currWords[i].Contains( "\n" ) )
 				{
 					formatted += "\n";
+					// The word opening the new line counts toward it.
+					charCount = currWords[i].Length;
 				}
 			}
 			formatted += currWords[i] + " ";

@@ -210,6 +210,8 @@ public class ControlType : MonoBehaviour
                 if (split[i].Contains("\n") == false)
                 {
                     newCaption += "\n";
+                    // The word opening the new line counts toward it.
+                    lineCount = split[i].Length;
                 }
             }
 

@@ -63,8 +63,8 @@ public class LeaderBoardJoin : MonoBehaviour {
 	void CreateResult(string username, string result) {
 		string[] resultA = result.Split('=');
 		
-		// Throws if the reply holds no '=' or the part after it is not an integer.
-		int userID = int.Parse(resultA[1]);
+		// A reply with no '=' or no number after it gives 0.
+		int userID = resultA.Length > 1 ? SharedCode.ParseInt(resultA[1]) : 0;
 		if (userID > 0)
 		{
 			mSelf.gameObject.SetActive(false);

@@ -41,6 +41,13 @@ public class MultiShockBeam : MonoBehaviour {
 	void Start () {
 	
 	}
+	void OnDestroy () {
+		// The lines and their material copies are made by Awake and go with the beam.
+		for (int i = 0; i < m_LineRenderers.Length; i++){
+			Destroy(m_LineRenderers[i].material);
+			Destroy(m_LineRenderers[i].gameObject);
+		}
+	}
 	void Update () {
 		// At least two joints are needed to draw a segment.
 		if (m_Joints != null && m_Joints.Length > 1){
