@@ -386,10 +386,12 @@ public class MissionRulesTests : IDisposable
 				p.m_ParticleEmitters[i] = effect;
 			p.m_HTSpriteSheetEmitters = new HTSpriteSheet[0];
 		});
+		// As the level does when it starts.
 		particles.CreateInstances(SpriteBase.mAllSprites);
 		AnimatePosition caption = PauseButton.mSelf.m_ScrollingCaption;
 		caption.m_HoverSpeed = new Vector3(2f, 0f, 0f);
 		caption.m_HoverDistance = 0.5f;
+		// As the top border does once it is placed.
 		PauseButton.mSelf.Initialize();
 		Vector3 rest = caption.transform.position;
 		
