@@ -8,7 +8,7 @@ using UnityEngine;
 internal static class TestScene
 {
 	/// <summary>
-	/// A fresh engine with empty PlayerPrefs in a new folder and a main camera looking down +z.
+	/// A fresh engine with empty PlayerPrefs in a new folder, the default options and a main camera looking down +z.
 	/// </summary>
 	internal static string Open()
 	{
@@ -16,6 +16,7 @@ internal static class TestScene
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", dir);
 		Engine.Reset();
+		SharedCode.GameOptions.Load();
 		MainCamera();
 		return dir;
 	}
