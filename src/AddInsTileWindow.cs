@@ -125,7 +125,7 @@ public class AddInsTileWindow : MonoBehaviour
 
 	public void CreateControls()
 	{
-		m_AddInsTiles = new AddInsTile[9];
+		m_AddInsTiles = new AddInsTile[(int)AddInsWindow.AddInType.Length];
 		for( int i = 0; i < m_AddInsTiles.Length; i ++ )
 		{
 			m_AddInsTiles[i] = Instantiate( m_AddInsTile_Prefab ) as AddInsTile;

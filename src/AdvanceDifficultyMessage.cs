@@ -28,7 +28,7 @@ public class AdvanceDifficultyMessage : MonoBehaviour {
 
 		// Steps the offered difficulty up by one, capped once the index reaches 5; for example 2
 		// becomes 3, and 5 stays 5.
-		SaveSlots.Difficulty selectedDifficulty = ( (int)SaveSlots.mCurrentDifficulty < 5 )
+		SaveSlots.Difficulty selectedDifficulty = ( (int)SaveSlots.mCurrentDifficulty < (int)SaveSlots.Difficulty.Insane )
 		                                          ? SaveSlots.mCurrentDifficulty + 1
 		                                          : SaveSlots.mCurrentDifficulty;
 

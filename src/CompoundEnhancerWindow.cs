@@ -582,7 +582,7 @@ public class CompoundEnhancerWindow : MonoBehaviour
             m_ItemCoverOverlay.m_DragableIcon.StartDraggingModItem(type, m_TargetWindow);
 			// Store window index 2 is highlighted as the drop target while dragging out of the
 			// binder.
-			StoreWindow.mStoreWindows[2].ToggleTargetHilite(true);
+			StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Equip].ToggleTargetHilite(true);
         }
 
     }

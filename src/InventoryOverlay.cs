@@ -35,8 +35,8 @@ public class InventoryOverlay : MonoBehaviour
             }
         }
 
-        StoreWindow.mStoreWindows[0].ApplyFilters();
-        StoreWindow.mStoreWindows[1].ApplyFilters();
+        StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Buy].ApplyFilters();
+        StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Sell].ApplyFilters();
     }
 
     private void LoadFilters()

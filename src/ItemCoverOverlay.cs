@@ -30,7 +30,7 @@ public class ItemCoverOverlay : MonoBehaviour {
 			case StoreWindow.WindowAction.Buy:
 				// Buying only counts when dropped on the window at index 1; selling on index 0;
 				// removing from the loadout on index 2.
-				if(StoreWindow.mStoreWindows[1].IsMouseInBounds()) {
+				if(StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Sell].IsMouseInBounds()) {
 					// Single-use items keep a fixed cap of 25 per purchase; every other type takes its cap
 					// from the projectile's own maximum.
 					int max = 25;
@@ -39,15 +39,15 @@ public class ItemCoverOverlay : MonoBehaviour {
 					}
 					
 
-					QuantitySlider.Show(max,sender,StoreWindow.mStoreWindows[1],source.m_WindowAction,"Buy");
+					QuantitySlider.Show(max,sender,StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Sell],source.m_WindowAction,"Buy");
 				}
 					
 				break;
 			case StoreWindow.WindowAction.Sell:
-				if(StoreWindow.mStoreWindows[0].IsMouseInBounds()) {
+				if(StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Buy].IsMouseInBounds()) {
 					// Selling offers up to the whole stack the source window holds for this type,
 					// looked up by the type's enum value.
-					QuantitySlider.Show(source.m_Items[(int)sender.m_WeaponType].m_Quantity,sender,StoreWindow.mStoreWindows[0],source.m_WindowAction,"Sell");	
+					QuantitySlider.Show(source.m_Items[(int)sender.m_WeaponType].m_Quantity,sender,StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Buy],source.m_WindowAction,"Sell");	
 				}
 					
 				break;
@@ -115,8 +115,8 @@ public class ItemCoverOverlay : MonoBehaviour {
 		} else if(sender.m_SourceWindow is WeaponModWindow) {
 			WeaponModWindow source = sender.m_SourceWindow as WeaponModWindow;
 
-			if(StoreWindow.mStoreWindows[2].IsMouseInBounds()) {
-				QuantitySlider.Show(LevelManager.mPlayerInfo.m_WeaponModifiers[(int)source.m_WeaponSet,(int)sender.m_WeaponType],sender,StoreWindow.mStoreWindows[2],StoreWindow.WindowAction.Equip,"Remove");
+			if(StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Equip].IsMouseInBounds()) {
+				QuantitySlider.Show(LevelManager.mPlayerInfo.m_WeaponModifiers[(int)source.m_WeaponSet,(int)sender.m_WeaponType],sender,StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Equip],StoreWindow.WindowAction.Equip,"Remove");
 				// Compound enhancer quantities and icons are refreshed right after the remove
 				// prompt opens so they match the loadout the item was dragged from.
 				if(CompoundEnhancerWindow.IsAnyActive) {

@@ -277,7 +277,7 @@ public class MissionAnchor : MonoBehaviour {
 	
 	public bool CreateLinePoints(){
 		// Draws a line only to a visible next mission; the last index has no successor.
-		if((int)m_Mission < 48 && MissionAnchor.mMissionAnchors[(int)m_Mission+1].Visible){
+		if((int)m_Mission < (int)MissionMap.Missions.TheEnd && MissionAnchor.mMissionAnchors[(int)m_Mission+1].Visible){
 			m_linePoints = new Vector3[2];
 			m_linePoints[0] = m_LocalTransform.position;
 			m_linePoints[1] = MissionAnchor.mMissionAnchors[(int)m_Mission+1].m_LocalTransform.position;

@@ -84,7 +84,7 @@ public class MissionMapDetailsBox : MonoBehaviour {
 	void MissionMapDetailsBox_OnRowComplete (MissionMapStarRow sender) {
 		// Rows are matched by index to RowType, so m_StarRows must hold at least three rows
 		// ordered Health, Time, Kills.
-		for(int i=0; i < 3; i++) {
+		for(int i=0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 			if(sender.Equals(m_StarRows[i])) {
 				switch((MissionMapStarRow.RowType)i) {
 				case MissionMapStarRow.RowType.Health:
@@ -128,7 +128,7 @@ public class MissionMapDetailsBox : MonoBehaviour {
 	
 	public void ToggleStars(bool show) {
 		MissionSpawnManager.MissionType missionType = MissionSpawnManager.GetMissionType(MissionMap.mSelectedMission);
-		for(int i=0; i < 3; i++) {
+		for(int i=0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 			m_StarRows[i].Toggle(show);
 		}
 	}
@@ -278,7 +278,7 @@ public class MissionMapDetailsBox : MonoBehaviour {
 		}
 		
 		
-		for(int i=0; i < 3; i++) {
+		for(int i=0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 
 			string text;
 			int starValue;

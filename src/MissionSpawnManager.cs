@@ -11,9 +11,9 @@ public partial class MissionSpawnManager : MonoBehaviour
 	public static MissionSpawnManager.MissionType mCurrentMissionType;
 	
 	private MissionSpawnManager.SpawnTrigger m_CurrentSpawnTrigger;
-	private EnemyManager[] m_EnemyManagers = new EnemyManager[39];
-	private bool[] m_InitializedEnemyManagers = new bool[39];
-	private EnemyShipGroupManager[] m_EnemyShipGroupManagers = new EnemyShipGroupManager[1];
+	private EnemyManager[] m_EnemyManagers = new EnemyManager[(int)MissionSpawnManager.EnemyType.Length];
+	private bool[] m_InitializedEnemyManagers = new bool[(int)MissionSpawnManager.EnemyType.Length];
+	private EnemyShipGroupManager[] m_EnemyShipGroupManagers = new EnemyShipGroupManager[(int)MissionSpawnManager.ShipGroupType.Length];
 	private bool[] m_InitializedEnemyShipGroupManagers = new bool[39];
 	[HideInInspector]
 	public bool m_CheckpointTriggered;

@@ -30,7 +30,7 @@ public class MissionSummary : MonoBehaviour
 		// and run.
 		m_MissionType = MissionSpawnManager.GetMissionType (MissionMap.mSelectedMission);
 
-		for (int i = 0; i < 3; i++) 
+		for (int i = 0; i < (int)MissionMapStarRow.RowType.Length; i++) 
 		{
 			 m_MissionSummaryStatRows[i].OnRowComplete += new MissionSummaryStatRow.OnRowComplete_EventHandler(MissionSummary_OnRowComplete);
 		}
@@ -111,7 +111,7 @@ public class MissionSummary : MonoBehaviour
 	void SetRowCaptions()
 	{
 		System.Xml.XmlNode node = SharedCode.PlayerInfo.GetMissionNode();
-		for (int i = 0; i < 3; i++) 
+		for (int i = 0; i < (int)MissionMapStarRow.RowType.Length; i++) 
 		{
 			string value = string.Empty;
 			string[] goals = null;
@@ -128,11 +128,11 @@ public class MissionSummary : MonoBehaviour
 	public void ToggleStatRows(bool show)
 	{
 		if (!show) {
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 				m_MissionSummaryStatRows [i].Toggle (show);
 			}
 		} else {
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 				switch (m_MissionType) 
 				{
 				case MissionSpawnManager.MissionType.HenchmenBattle:
@@ -160,7 +160,7 @@ public class MissionSummary : MonoBehaviour
 
 	public void ResetInfo()
 	{
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < (int)MissionMapStarRow.RowType.Length; i++) {
 			m_MissionSummaryStatRows[i].ClearRow();
 		}
 	}

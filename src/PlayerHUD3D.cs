@@ -114,7 +114,7 @@ public class PlayerHUD3D : MonoBehaviour
 	{
 		WeaponButton.CreateArray();
 		// One button per WeaponType value; the cast below assumes the enum covers 0..53.
-		m_WeaponButtons = new WeaponButton[54];
+		m_WeaponButtons = new WeaponButton[(int)WeaponButton.WeaponType.LENGTH];
 		
 		for(int i = 0; i < m_WeaponButtons.Length; i++)
 		{			

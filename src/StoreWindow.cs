@@ -306,10 +306,10 @@ public class StoreWindow : MonoBehaviour
 					switch (m_WindowAction)
 					{
 						case WindowAction.Buy:
-							mStoreWindows[1].ToggleTargetHilite(true);
+							mStoreWindows[(int)WindowAction.Sell].ToggleTargetHilite(true);
 							break;
 						case WindowAction.Sell:
-							mStoreWindows[0].ToggleTargetHilite(true);
+							mStoreWindows[(int)WindowAction.Buy].ToggleTargetHilite(true);
 							break;
 						case WindowAction.Equip:
 							if (CompoundEnhancerWindow.IsAnyActive)

@@ -405,8 +405,8 @@ public class TutorialMessage : MonoBehaviour
 				{
 					// The tutorial continues only when both pickup types are held. Entries 42 and
 					// 43 are the items spawned for this step.
-					if(LevelManager.mPlayerInfo.m_WeaponItems[42] > 0 &&
-						LevelManager.mPlayerInfo.m_WeaponItems[43] > 0)
+					if(LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Warhead_Cannon_Standard] > 0 &&
+						LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Warhead_Missile_Standard] > 0)
 					{
 						m_WaitingOnPlayer = false;
 						
@@ -457,8 +457,8 @@ public class TutorialMessage : MonoBehaviour
 				case TutorialMessage.TutorialIndex.EquippingWeapons4:
 				{
 					// has the player equipped both upgrades
-					if(	LevelManager.mPlayerInfo.m_WeaponModifiers[0, 42] > 0 &&
-						LevelManager.mPlayerInfo.m_WeaponModifiers[0, 43] > 0)
+					if(	LevelManager.mPlayerInfo.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Cannon_Standard] > 0 &&
+						LevelManager.mPlayerInfo.m_WeaponModifiers[(int)WeaponModWindow.WeaponSet.Set1, (int)WeaponButton.WeaponType.Warhead_Missile_Standard] > 0)
 					{
 						m_WaitingOnPlayer = false;
 						
@@ -500,7 +500,7 @@ public class TutorialMessage : MonoBehaviour
 				case TutorialMessage.TutorialIndex.WeaponButton2:
 				{
 					// has the player picked up the shield
-					if(LevelManager.mPlayerInfo.m_WeaponItems[4] > 0)	// shield obtained
+					if(LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_InvincibilityShield] > 0)	// shield obtained
 					{
 						m_WaitingOnPlayer = false;
 						
@@ -566,7 +566,7 @@ public class TutorialMessage : MonoBehaviour
 				case TutorialMessage.TutorialIndex.Store4:
 				{
 					// wait until the player has bought the item
-					if(LevelManager.mPlayerInfo.m_WeaponItems[5] > 0)
+					if(LevelManager.mPlayerInfo.m_WeaponItems[(int)WeaponButton.WeaponType.Useable_SpiralBlast] > 0)
 					{
 						m_WaitingOnPlayer = false;
 						

@@ -303,7 +303,7 @@ public class UniversalProjectile : MonoBehaviour
                 {
                     // Mod slot 41 is the gunner photon upgrade; owning any switches the warhead
                     // sprite and larger scale count.
-                    if (LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 41] > 0)
+                    if (LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Gunner_Photons] > 0)
                     {
                         ApplyWarhead(2, MaterialIndex.GunnerPhoton, true);
                     }
@@ -314,7 +314,7 @@ public class UniversalProjectile : MonoBehaviour
                 }
                 // Tracking offset is the fitted tracking mods as a fraction of the tracking limit,
                 // halved; with 4 of 10 mods it is 0.2.
-                PlayerShipGunner.mTrackingSpeedOffset = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 40] / (float)UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Gunner_Tracking, true);
+                PlayerShipGunner.mTrackingSpeedOffset = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Gunner_Tracking] / (float)UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Gunner_Tracking, true);
                 PlayerShipGunner.mTrackingSpeedOffset *= 0.5f;
                 //disable any special effects
                 m_ProjectileCollider.transform.position = transform.position;
@@ -322,14 +322,14 @@ public class UniversalProjectile : MonoBehaviour
                 m_HomingProjectile.m_SphereCollider.enabled = false;
                 //apply damage to the projectile
                 m_Projectile.m_SpriteBase.m_Damage = 25; //default
-                damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 39];
+                damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Gunner_Damage];
                 m_Projectile.m_SpriteBase.m_Damage += damageModifier * GetDamageForDamageEnhancer(WeaponButton.WeaponType.Enhancer_Gunner_Damage);
 
-                damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 41];
+                damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Gunner_Photons];
                 m_Projectile.m_SpriteBase.m_Damage += damageModifier * GetDamageForDamageEnhancer(WeaponButton.WeaponType.Enhancer_Gunner_Photons);
 
                 // Same tracking value as computed above, recomputed after the damage is set.
-                PlayerShipGunner.mTrackingSpeedOffset = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 40] / (float)UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Gunner_Tracking, true);
+                PlayerShipGunner.mTrackingSpeedOffset = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Gunner_Tracking] / (float)UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Gunner_Tracking, true);
                 PlayerShipGunner.mTrackingSpeedOffset *= 0.5f;
 
                 return bonusModQuantity;
@@ -351,9 +351,9 @@ public class UniversalProjectile : MonoBehaviour
                                 case WeaponButton.WeaponType.Warhead_Missile_Standard:
                                     m_WarheadType = WeaponButton.WeaponType.Warhead_Missile_Standard;
                                     bonusModQuantity = currentModAttributes;
-                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 16];
-                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 17];
-                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 18];
+                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Missile_Homing];
+                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Missile_Damage];
+                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Missile_Speed];
 
                                     ApplyWarhead(1, MaterialIndex.Missile_Standard, true);
                                     m_Projectile.m_SpriteBase.m_Damage = GetDamageForWardhead((WeaponButton.WeaponType)i); //from warhead
@@ -367,8 +367,8 @@ public class UniversalProjectile : MonoBehaviour
                                 case WeaponButton.WeaponType.Warhead_Missile_Plasma:
                                     m_WarheadType = WeaponButton.WeaponType.Warhead_Missile_Plasma;
                                     bonusModQuantity = currentModAttributes;
-                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 30]; ;
-                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 31];
+                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_PlasmaMissile_Homing]; ;
+                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_PlasmaMissile_Damage];
 
                                     ApplyWarhead(1, MaterialIndex.Missile_Plasma, true);
                                     m_Projectile.m_SpriteBase.m_Damage = GetDamageForWardhead((WeaponButton.WeaponType)i); //from warhead
@@ -402,10 +402,10 @@ public class UniversalProjectile : MonoBehaviour
                                     #region Standard Cannons
                                     m_WarheadType = WeaponButton.WeaponType.Warhead_Cannon_Standard;
 
-                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 11];
-                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 12];
-                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 13];
-                                    burstModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 14];
+                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Cannon_Homing];
+                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Cannon_Speed];
+                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Cannon_Damage];
+                                    burstModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_Cannon_Burst];
 
                                     bonusModQuantity = currentModAttributes;
 
@@ -426,9 +426,9 @@ public class UniversalProjectile : MonoBehaviour
                                     m_WarheadType = WeaponButton.WeaponType.Warhead_Cannon_WaveBlade;
 
                                     bonusModQuantity = currentModAttributes;
-                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 24];
-                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 22];
-                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 25];
+                                    homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_WaveBlade_Homing];
+                                    speedModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_WaveBlade_Speed];
+                                    damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_WaveBlade_Damage];
 
                                     // WaveBlade starts at a fifth of the default scale and grows
                                     // after spawn.
@@ -451,8 +451,8 @@ public class UniversalProjectile : MonoBehaviour
                                         m_WarheadType = WeaponButton.WeaponType.Warhead_Cannon_Photon;
 
                                         bonusModQuantity = currentModAttributes;
-                                        homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 27];
-                                        damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, 28];
+                                        homingModQuantity = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_PhotonCannon_Homing];
+                                        damageModifier = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet, (int)WeaponButton.WeaponType.Enhancer_PhotonCannon_Damage];
 
                                         m_WarHeadScale = m_DefaultWarheadScale;
                                         mPlayerArmed = true;    // special code for weapon select window - theres no projectileFire class to initialize this

@@ -135,7 +135,7 @@ public class WeaponModWindow : MonoBehaviour
 		{
 			m_ItemCoverOverlay.m_DragableIcon.StartDraggingModItem(type, this);
 			m_Item.ToggleRenderers(false);
-			StoreWindow.mStoreWindows[2].ToggleTargetHilite(true);
+			StoreWindow.mStoreWindows[(int)StoreWindow.WindowAction.Equip].ToggleTargetHilite(true);
 		}
 	}
 

@@ -307,7 +307,7 @@ public class WeaponModWindowItem : MonoBehaviour
 
 			}
 			//if wasnt a compound type, fall back to ones we have equipped
-			for (int i = 0; i < 54; i++) {
+			for (int i = 0; i < (int)WeaponButton.WeaponType.LENGTH; i++) {
 					if (LevelManager.mPlayerInfo.m_WeaponModifiers [(int)m_WeaponSet, i] > 0 && m_ParentModWindowCategory == GetCategoryForType ((WeaponButton.WeaponType)i)) {
 							type = (WeaponButton.WeaponType)i;
 							return true;
