@@ -347,8 +347,7 @@ public class AddInsTileWindow : MonoBehaviour
 	{
 		Ray ray = m_Camera.ScreenPointToRay( Input.mousePosition );
 		Bounds bounds = GetComponent<Renderer>().bounds;
-		bool result = bounds.IntersectRay(ray);
-		return( result );
+		return bounds.IntersectRay(ray);
 	}
 
 	void Update()

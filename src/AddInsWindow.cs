@@ -647,9 +647,7 @@ public class AddInsWindow : MonoBehaviour
     {
         Ray ray = m_Camera.ScreenPointToRay(Input.mousePosition);
         Bounds bounds = GetComponent<Renderer>().bounds;
-        bool ret = bounds.IntersectRay(ray);
-
-        return ret;
+        return bounds.IntersectRay(ray);
     }
     // Update is called once per frame
     void Update()

@@ -62,14 +62,12 @@ public class BossManager : MonoBehaviour {
 		}
 		// Each case maps to prefab number 1 to 8. For example, Mission12 loads
 		// "BossManagers/PF_BossManager2".
-		BossManager b = Instantiate(LoadBossManagerPrefab(bossIndex)).GetComponent<BossManager>();
-		return b;
+		return Instantiate(LoadBossManagerPrefab(bossIndex)).GetComponent<BossManager>();
 	}
 
 	private static GameObject LoadBossManagerPrefab(int index){
 		string path = "BossManagers/PF_BossManager" + index;
-		GameObject prefab = Resources.Load(path,typeof(GameObject)) as GameObject;
-		return prefab;
+		return Resources.Load(path,typeof(GameObject)) as GameObject;
 	}
 	
 	void Start () {

@@ -564,9 +564,7 @@ public class CompoundEnhancerWindow : MonoBehaviour
         Ray ray = m_Camera.ScreenPointToRay(Input.mousePosition);
         Bounds iconBounds = m_CompoundIconMeshes[index].bounds;
 
-        bool ret= iconBounds.IntersectRay(ray);
-
-        return ret;
+        return iconBounds.IntersectRay(ray);
     }
 
     public void StartDrag(WeaponButton.WeaponType type, int quantity)

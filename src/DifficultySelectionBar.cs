@@ -121,8 +121,7 @@ public class DifficultySelectionBar : MonoBehaviour
 	{
 		try
 		{
-			SaveSlots.Difficulty retVal_Difficulty = (SaveSlots.Difficulty)Enum.Parse(typeof(SaveSlots.Difficulty), Profiles.GetRootAttribute("maxDifficulty", SaveSlots.Difficulty.Insane.ToString()));
-			return retVal_Difficulty;
+			return (SaveSlots.Difficulty)Enum.Parse(typeof(SaveSlots.Difficulty), Profiles.GetRootAttribute("maxDifficulty", SaveSlots.Difficulty.Insane.ToString()));
 		}
 		catch(Exception)
 		{

@@ -567,9 +567,7 @@ public class LevelManager : MonoBehaviour
 		// calls this.
 		CheckPoint checkpointToLoad = new CheckPoint(m_Planets, m_Backgrounds);
 		
-		bool res = checkpointToLoad.LoadBackup();
-		
-		if ( res )
+		if ( checkpointToLoad.LoadBackup() )
 		{
 			MissionSpawnManager.mSelf.ResetFlags();
 		

@@ -345,9 +345,7 @@ public class MissionAnchor : MonoBehaviour {
 		
 		Bounds localBounds = m_Foreground.GetComponent<Renderer>().bounds;
 		
-		bool intersects = localBounds.IntersectRay(ray);
-		
-		return intersects;
+		return localBounds.IntersectRay(ray);
 	}
 	public enum AnchorCorner {TopLeft, TopRight};
 }

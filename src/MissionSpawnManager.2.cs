@@ -434,9 +434,7 @@ public partial class MissionSpawnManager : MonoBehaviour {
 	static GameObject LoadEnemyManagerPrefab(EnemyType type) 
 	{
 		string path = "EnemyManagers/PF_" + type.ToString();
-		GameObject prefab = (GameObject)Resources.Load(path, typeof(GameObject));
-
-		return prefab;
+		return (GameObject)Resources.Load(path, typeof(GameObject));
 	}
 	
 	void CreateEnemyShipGroups() 
@@ -458,9 +456,7 @@ public partial class MissionSpawnManager : MonoBehaviour {
 	static GameObject LoadEnemyShipGroupManagerPrefab(ShipGroupType type) 
 	{
 		string path = "ShipGroupManagers/PF_" + type.ToString();
-		GameObject prefab = (GameObject)Resources.Load(path, typeof(GameObject));
-
-		return prefab;
+		return (GameObject)Resources.Load(path, typeof(GameObject));
 	}
 
 	void CreateBosses() {

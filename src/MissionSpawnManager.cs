@@ -83,8 +83,7 @@ public partial class MissionSpawnManager : MonoBehaviour
 		switch (MissionSpawnManager.GetMissionType (mission))
 		{
 		case MissionSpawnManager.MissionType.Sequence:
-			result = 0f;
-			return result;
+			return 0f;
 		case MissionSpawnManager.MissionType.HenchmenBattle:
 		{
 			float num = 0f;
@@ -134,8 +133,7 @@ public partial class MissionSpawnManager : MonoBehaviour
 			}
 			return result;
 		}
-		result = 0f;
-		return result;
+		return 0f;
 	}
 	private static int GetTotalEnemies (MissionMap.Missions mission, ref MissionSpawnManager.SpawnTrigger[] triggers)
 	{

@@ -47,7 +47,7 @@ public class Pickup : MonoBehaviour
 		// cooldowns to zero.
 		mLastSpanTimes = new float[(int)PickupType.Length];
 		m_SpriteBase = GetComponent<SpriteBase>(); 
-		m_Projectile = (Projectile)GetComponent<Projectile>();
+		m_Projectile = GetComponent<Projectile>();
 		
         // Spreads a 6-unit pull radius over the max gravity quantity, so a full upgrade reaches 6
         // units; with a max of 3, each level adds 2 units.

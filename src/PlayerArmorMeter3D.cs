@@ -130,7 +130,7 @@ public class PlayerArmorMeter3D : MonoBehaviour
 					m_Blocks[i].enabled = maxShown > i; 
 				}
 				
-				m_LastBlocksValue = (int)maxShown;
+				m_LastBlocksValue = maxShown;
 				m_LastCapacityValue = maxToShow;
 			}
 		}

@@ -129,7 +129,7 @@ public class PlayerGunnerMeter3D : MonoBehaviour
 				{
 					m_Blocks[i].enabled = maxShown > i;
 				}
-				m_LastBlocksValue = (int)maxShown;
+				m_LastBlocksValue = maxShown;
 			}
 		}
 	}

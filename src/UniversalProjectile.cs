@@ -494,7 +494,7 @@ public class UniversalProjectile : MonoBehaviour
                         m_HomingProjectile.m_SphereCollider.transform.localScale = m_HomingColliderScale + (m_HomingColliderScale * ((homingModQuantity - 1) * 0.1f));
                         // Turn speed is 200 split across the mod limit, in whole steps; with a
                         // limit of 10 each homing mod adds 20.
-                        int divisibleReductionFactor = (int)(200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Missile_Homing, true));
+                        int divisibleReductionFactor = 200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Missile_Homing, true);
                         m_HomingProjectile.m_TurnToFaceSpeed = divisibleReductionFactor * homingModQuantity;
                     }
                     else
@@ -511,7 +511,7 @@ public class UniversalProjectile : MonoBehaviour
                         m_HomingProjectile.enabled = true;
                         m_HomingProjectile.m_SphereCollider.enabled = true;
                         m_HomingProjectile.m_SphereCollider.transform.localScale = m_HomingColliderScale + (m_HomingColliderScale * ((homingModQuantity - 1) * 0.1f));
-                        int divisibleReductionFactor = (int)(200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Missile_Homing, true));
+                        int divisibleReductionFactor = 200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Missile_Homing, true);
                         m_HomingProjectile.m_TurnToFaceSpeed = divisibleReductionFactor * homingModQuantity;
                     }
                     else
@@ -536,7 +536,7 @@ public class UniversalProjectile : MonoBehaviour
                         m_HomingProjectile.enabled = true;
                         m_HomingProjectile.m_SphereCollider.enabled = true;
                         m_HomingProjectile.m_SphereCollider.transform.localScale = m_HomingColliderScale + (m_HomingColliderScale * ((homingModQuantity - 1) * 0.1f));
-                        int divisibleReductionFactor = (int)(200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Cannon_Homing, true));
+                        int divisibleReductionFactor = 200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Cannon_Homing, true);
                         m_HomingProjectile.m_TurnToFaceSpeed = divisibleReductionFactor * homingModQuantity;
                     }
                     else
@@ -559,7 +559,7 @@ public class UniversalProjectile : MonoBehaviour
                         m_HomingProjectile.enabled = true;
                         m_HomingProjectile.m_SphereCollider.enabled = true;
                         m_HomingProjectile.m_SphereCollider.transform.localScale = m_HomingColliderScale + (m_HomingColliderScale * ((homingModQuantity - 1) * 0.1f));
-                        int divisibleReductionFactor = (int)(200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_WaveBlade_Homing, true));
+                        int divisibleReductionFactor = 200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_WaveBlade_Homing, true);
                         m_HomingProjectile.m_TurnToFaceSpeed = divisibleReductionFactor * homingModQuantity;
                     }
                     else
@@ -578,7 +578,7 @@ public class UniversalProjectile : MonoBehaviour
                             m_HomingProjectile.enabled = true;
                             m_HomingProjectile.m_SphereCollider.enabled = true;
                             m_HomingProjectile.m_SphereCollider.transform.localScale = m_HomingColliderScale + (m_HomingColliderScale * ((homingModQuantity - 1) * 0.1f));
-                            int divisibleReductionFactor = (int)(200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_PhotonCannon_Homing, true));
+                            int divisibleReductionFactor = 200 / GetMaxQuantity(WeaponButton.WeaponType.Enhancer_PhotonCannon_Homing, true);
                             m_HomingProjectile.m_TurnToFaceSpeed = divisibleReductionFactor * homingModQuantity;
                         }
                         else

@@ -353,10 +353,9 @@ public class WeaponModWindowItem : MonoBehaviour
 			Ray mouseRay = m_Camera.ScreenPointToRay (Input.mousePosition);
 			// The hit test uses the icon's world bounds, so it works while the icon is hidden too.
 			Bounds bounds = m_IconMesh.bounds;
-			bool isIntersecting = bounds.IntersectRay (mouseRay);
 	
 
 		
-			return isIntersecting;	
+			return bounds.IntersectRay (mouseRay);	
 	}
 }
