@@ -42,22 +42,22 @@ public class DifficultySelectionBar : MonoBehaviour
 		m_FGBlocks = new MeshRenderer[6];
 		// Blocks start at the placeholder's centre, on its far z face, and step right by 1.2 block
 		// widths each.
-		Vector3 m_BlockPos = new Vector3(m_Placeholder.bounds.center.x, m_Placeholder.bounds.center.y, m_Placeholder.bounds.max.z);
+		Vector3 blockPos = new Vector3(m_Placeholder.bounds.center.x, m_Placeholder.bounds.center.y, m_Placeholder.bounds.max.z);
 		for( int i=0; i < m_BGBlocks.Length; i++ )
 		{
 			m_BGBlocks[i] = Instantiate(m_BlockPrefab) as MeshRenderer;
 			m_BGBlocks[i].sharedMaterial = m_Unchecked;
-			m_BGBlocks[i].transform.localPosition = m_BlockPos;
+			m_BGBlocks[i].transform.localPosition = blockPos;
 			m_BGBlocks[i].transform.parent = transform;
 
 			m_FGBlocks[i] = Instantiate(m_BlockPrefab) as MeshRenderer;
 			m_FGBlocks[i].sharedMaterial = m_Unchecked;
 			// Foreground blocks sit 0.1 nearer along z than their background blocks so they draw
 			// on top.
-			m_FGBlocks[i].transform.localPosition = new Vector3(m_BlockPos.x, m_BlockPos.y, m_BlockPos.z-.1f);
+			m_FGBlocks[i].transform.localPosition = new Vector3(blockPos.x, blockPos.y, blockPos.z-.1f);
 			m_FGBlocks[i].enabled = false;
 			m_FGBlocks[i].transform.parent = transform;
-			m_BlockPos.x += m_BGBlocks[i].GetComponent<Renderer>().bounds.size.x * 1.2f;
+			blockPos.x += m_BGBlocks[i].GetComponent<Renderer>().bounds.size.x * 1.2f;
 		}
 		
 		if(m_ConfirmationPromptPrefab != null)

@@ -34,21 +34,21 @@ public class MenuStarRow : MonoBehaviour {
 	}
 	
 	public void Initialize() {
-		string productionText = string.Empty;
+		string caption = string.Empty;
 
 		switch(m_RowType) {
 		case MissionMapStarRow.RowType.Health:
-			productionText = "DMG: ";
+			caption = "DMG: ";
 			break;
 		case MissionMapStarRow.RowType.Time:
-			productionText = "TIME: ";
+			caption = "TIME: ";
 			break;
 		case MissionMapStarRow.RowType.Kills:
-			productionText = "KILL%: ";
+			caption = "KILL%: ";
 			break;
 		}
 		
-		m_CaptionText.text = productionText;
+		m_CaptionText.text = caption;
 		SetStarCount(0);
 	}
 
@@ -70,25 +70,25 @@ public class MenuStarRow : MonoBehaviour {
 		
 		gameObject.SetActive(true);
 		
-		string productionText = string.Empty;
-		int productionValue = 0;
+		string caption = string.Empty;
+		int starCount = 0;
 		
 		switch(m_RowType) {
 		case MissionMapStarRow.RowType.Health:
-			productionText = "DMG: ";
+			caption = "DMG: ";
 			break;
 		case MissionMapStarRow.RowType.Time:
-			productionText = "TIME: ";
+			caption = "TIME: ";
 			break;
 		case MissionMapStarRow.RowType.Kills:
-			productionText = "KILLS: ";
+			caption = "KILLS: ";
 			break;
 		}
 		
 		// The previous row shows the saved mission stats, which replace the default labels set
 		// above.
 		if(m_StatusType == StatusType.Previous) {
-			SceneInfo.GetMissionStatForRowType(MissionMap.mSelectedMission,m_RowType,out productionText, out productionValue);
+			SceneInfo.GetMissionStatForRowType(MissionMap.mSelectedMission,m_RowType,out caption, out starCount);
 		} else {
 			// The current row has live values only while a mission is playing; otherwise it shows
 			// N/A with zero stars.
@@ -97,39 +97,39 @@ public class MenuStarRow : MonoBehaviour {
 				case MissionMapStarRow.RowType.Health:
 					// Damage is shown in health-bar cells. Example: 250 damage at 50 per block
 					// shows 5 cells; no damage shows 0 without dividing.
-					productionText = "DMG: " + ( LevelManager.mSceneInfo.m_MissionTotalDamage > 0 ? Mathf.RoundToInt(LevelManager.mSceneInfo.m_MissionTotalDamage / PlayerHealthMeter3D.mHealthPerBlock) : 0).ToString("n0") + " cells";
-					productionValue = LevelManager.mSceneInfo.GetStarCountForType(m_RowType);
+					caption = "DMG: " + ( LevelManager.mSceneInfo.m_MissionTotalDamage > 0 ? Mathf.RoundToInt(LevelManager.mSceneInfo.m_MissionTotalDamage / PlayerHealthMeter3D.mHealthPerBlock) : 0).ToString("n0") + " cells";
+					starCount = LevelManager.mSceneInfo.GetStarCountForType(m_RowType);
 					break;
 				case MissionMapStarRow.RowType.Time:
-					productionText = "TIME: " + LevelManager.mSceneInfo.MissionTimeFormatted;
-					productionValue = LevelManager.mSceneInfo.GetStarCountForType(m_RowType);
+					caption = "TIME: " + LevelManager.mSceneInfo.MissionTimeFormatted;
+					starCount = LevelManager.mSceneInfo.GetStarCountForType(m_RowType);
 					break;
 				case MissionMapStarRow.RowType.Kills:
-					productionText = "KILLS: " + LevelManager.mSceneInfo.PartialKillPercentageValue + "%";
+					caption = "KILLS: " + LevelManager.mSceneInfo.PartialKillPercentageValue + "%";
 					// The kill star count comes from the partial kill percentage checked against
 					// the mission's goals, not from the scene's stored star count.
-					productionValue = SceneInfo.GetStarCountForTypeAndValue(m_RowType, LevelManager.mSceneInfo.GetStarGoals(m_RowType),LevelManager.mSceneInfo.PartialKillPercentageValue);
+					starCount = SceneInfo.GetStarCountForTypeAndValue(m_RowType, LevelManager.mSceneInfo.GetStarGoals(m_RowType),LevelManager.mSceneInfo.PartialKillPercentageValue);
 					break;
 				}
 			} else {
-				productionValue = 0;
+				starCount = 0;
 				
 				switch(m_RowType) {
 				case MissionMapStarRow.RowType.Health:
-					productionText = "DMG: N/A";
+					caption = "DMG: N/A";
 					break;
 				case MissionMapStarRow.RowType.Time:
-					productionText = "TIME: N/A";
+					caption = "TIME: N/A";
 					break;
 				case MissionMapStarRow.RowType.Kills:
-					productionText = "KILLS: N/A";
+					caption = "KILLS: N/A";
 					break;
 				}
 			}
 		}
 		
-		m_CaptionText.text = productionText;
-		SetStarCount(productionValue);
+		m_CaptionText.text = caption;
+		SetStarCount(starCount);
 			
 	}
 	

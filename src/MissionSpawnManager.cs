@@ -86,20 +86,19 @@ public partial class MissionSpawnManager : MonoBehaviour
 			return 0f;
 		case MissionSpawnManager.MissionType.HenchmenBattle:
 		{
-			float num = 0f;
+			float duration = 0f;
 			for (int i = 0; i < triggers.Length; i++)
 			{
 				// Only a trigger that follows a time trigger adds time: its delay plus expected
 				// unit duration plus one second. Example: delay 5 and duration 10 add 16.
 				if (i > 0 && triggers[i - 1].m_TriggerType == MissionSpawnManager.TriggerType.Time)
 				{
-					num += triggers[i].m_SpawnDelay;
-					num += triggers[i].UnitExpectedDuration + 1f;
+					duration += triggers[i].m_SpawnDelay;
+					duration += triggers[i].UnitExpectedDuration + 1f;
 				}
 			}
 			// The sum is rounded to whole seconds, so 15.4 becomes 15.
-			result = (float)Mathf.RoundToInt (num);
-			return result;
+			return Mathf.RoundToInt (duration);
 		}
 		case MissionSpawnManager.MissionType.BossBattle:
 			// Boss battles use fixed times: 120 for Mission30 and Mission36, 180 for Mission42,
@@ -142,7 +141,7 @@ public partial class MissionSpawnManager : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = 0;
+		int total = 0;
 		for (int i = 0; i < triggers.Length; i++)
 		{
 			// Crate droppers never count toward the enemy total.
@@ -151,15 +150,15 @@ public partial class MissionSpawnManager : MonoBehaviour
 				if (triggers[i].m_TriggerType == MissionSpawnManager.TriggerType.ShipGroup)
 				{
 					// A ship-group trigger counts two enemies per unit, so 3 units add 6.
-					num += triggers[i].m_UnitsToSpawn * 2;
+					total += triggers[i].m_UnitsToSpawn * 2;
 				}
 				else
 				{
-					num += triggers[i].m_UnitsToSpawn;
+					total += triggers[i].m_UnitsToSpawn;
 				}
 			}
 		}
-		return num;
+		return total;
 	}
 	private static void SortSpanTriggers (ref MissionSpawnManager.SpawnTrigger[] triggersToSort)
 	{

@@ -104,8 +104,8 @@ public class PlayerArmorMeter3D : MonoBehaviour
 		{			
 			int maxShown = 0; 
 			// Blocks of 10 armor each: 25 armor gives 2.5, shown as 3 blocks.
-			float percentTimeout = (float)PlayerShip.mSelf.m_Armor / (float)mArmorPerBlock;
-			maxShown = (int)(percentTimeout);
+			float armorBlocks = (float)PlayerShip.mSelf.m_Armor / (float)mArmorPerBlock;
+			maxShown = (int)(armorBlocks);
 			
 			// Background slots show the unlocked capacity, foreground ones the current armor.
 			int maxToShow = (LevelManager.mPlayerInfo.m_AdditionalArmorBlocks + AttributeLine.DefaultItems(AttributeLine.AttributeType.Armor));
@@ -116,7 +116,7 @@ public class PlayerArmorMeter3D : MonoBehaviour
 			}
 			
 			// need extra block to show last item
-			if(percentTimeout > (int)percentTimeout)
+			if(armorBlocks > (int)armorBlocks)
 			{
 				maxShown ++;
 			}

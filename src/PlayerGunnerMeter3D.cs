@@ -16,7 +16,7 @@ public class PlayerGunnerMeter3D : MonoBehaviour
     public static PlayerGunnerMeter3D mSelf;
     public static float mGunnerDurationPerBlock = 5.0f;
     
-    private float m_LastAssignedHealthBlockY;
+    private float m_LastAssignedGunnerBlockY;
     
     void Awake()
     {
@@ -102,9 +102,9 @@ public class PlayerGunnerMeter3D : MonoBehaviour
 			}
 			
 			// Blocks are moved only when the target height changes, not every frame.
-			if(m_LastAssignedHealthBlockY != newYPos)
+			if(m_LastAssignedGunnerBlockY != newYPos)
 			{
-				m_LastAssignedHealthBlockY = newYPos;
+				m_LastAssignedGunnerBlockY = newYPos;
 				Vector3 captionPos = PlayerHUD3D.mSelf.m_GunnerCaptionTransform.position;
 		    	captionPos.y = newYPos - (m_BlockBounds.size.y * .5f);
 		    	PlayerHUD3D.mSelf.m_GunnerCaptionTransform.position = captionPos;

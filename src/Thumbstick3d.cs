@@ -119,8 +119,8 @@ public class Thumbstick3D : MonoBehaviour {
 				if ((m_fingerId == -1 && (phase == TouchPhase.Stationary || phase == TouchPhase.Began || phase == TouchPhase.Moved)) ||
 					(m_fingerId == t.fingerId && (phase == TouchPhase.Moved || phase == TouchPhase.Stationary)))
 				{
-					Vector2 asdf = t.position;
-					Vector3 touchPosition = new Vector3(asdf.x , asdf.y, 0);
+					Vector2 touchPoint = t.position;
+					Vector3 touchPosition = new Vector3(touchPoint.x , touchPoint.y, 0);
 											  
 					if (m_fingerId > -1) // we dont want to lose the m_FingerId ... we just want to check everything again and
 					{
